@@ -1,0 +1,10 @@
+namespace _WildCity.Map
+{
+    /// <summary>
+    /// Implementers must also provide every ICollisionObject callback and property.
+    /// </summary>
+    public interface ICenterReachedNotify : ICollisionObject
+    {
+        void ObjectCenterReached(Point point);
+    }
+}

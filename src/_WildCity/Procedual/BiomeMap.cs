@@ -1,0 +1,64 @@
+namespace _WildCity.Procedual
+{
+    using System.Linq;
+    using GraphicsSections;
+    using UnityEngine;
+
+    public struct BiomeMap
+    {
+        private readonly BiomeZone[] _biomes;
+
+        public BiomeMap(BiomeZone[] biomes)
+        {
+            _biomes = biomes;
+        }
+
+        public override string ToString()
+        {
+            var resultString = "Biomes: \n";
+            if (_biomes == null || _biomes.Length == 0)
+            {
+                return "No Biomes";
+            }
+
+            foreach (var biome in _biomes)
+            {
+                resultString += string.Format("Biome Type: {0}, from {1}  \n", biome.Holder, biome.StartPosition);
+            }
+
+            return resultString;
+        }
+
+
+        /// <summary>
+        /// Zones are assumed to be sorted by start. A position before the first zone falls back to
+        /// the last zone, and an empty array throws.
+        /// </summary>
+        public BiomeHolder GetForPosition(int logicalPosition)
+        {
+            var zone = _biomes.LastOrDefault(b => b.StartPosition <= logicalPosition);
+            if (zone != null)
+            {
+                return zone.Holder;
+            }
+
+            return _biomes[_biomes.Length - 1].Holder;
+        }
+
+        /// <summary>
+        /// returns distance to closest biome switch in any direction
+        /// </summary>
+        public int GetDistanceToClosestBiomeSwitch(int logicalPosition)
+        {
+            // With no zones this returns int.MaxValue.
+            int distance = int.MaxValue;
+            for (int i = 0; i < _biomes.Length; i++)
+            {
+                var castDistance = Mathf.Abs(_biomes[i].StartPosition - logicalPosition);
+                distance = Mathf.Min(distance, castDistance);
+            }
+
+            return distance;
+        }
+    }
+}
