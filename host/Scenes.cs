@@ -16,22 +16,16 @@ namespace Host
         /// <summary>The level that `scene game N` asks for.</summary>
         public static int? Level;
 
-        // "path: Component, Component" — types by name, resolved in the game's assembly.
-        static readonly Dictionary<string, string[]> Specs = new Dictionary<string, string[]>
+        /// <summary>The scene files: scenes/NAME*.txt beside the program, read in name order. A line is
+        /// `PATH: Type, Type` (an object with those components), `set PATH Type.field = value[, value]`
+        /// (a serialized field: a literal, or the object at a path), `onclick PATH = PATH Type.Method [int]`
+        /// (a Button's or Toggle's persistent listener), or `inactive PATH`.</summary>
+        static IEnumerable<string> Lines(string scene)
         {
-            ["menu"] = new[]
-            {
-                "Main Camera: Camera, AudioListener",
-                "EventSystem: EventSystem, CustomTouchInputModule",
-                "Canvas: Canvas",
-            },
-            ["game"] = new[]
-            {
-                "Main Camera: Camera, AudioListener",
-                "EventSystem: EventSystem, CustomTouchInputModule",
-                "Canvas: Canvas",
-            },
-        };
+            var dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
+            return System.IO.Directory.GetFiles(dir, scene + "*.txt").OrderBy(f => f, StringComparer.Ordinal)
+                .SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"));
+        }
 
         static readonly Assembly[] Assemblies = { typeof(Object).Assembly, typeof(MiveRix.THDebug).Assembly };
 
@@ -47,23 +41,83 @@ namespace Host
 
         public static void Build(string scene)
         {
-            Runtime.BeginSceneLoad();
-            var missing = new List<string>();
-            foreach (var entry in Specs[scene])
+            if (scene == "game" && Level.HasValue)
             {
-                var parts = entry.Split(':');
+                var menu = FindType("LevelSelectionMenu");
+                var p = menu.GetProperty("LevelNumber", BindingFlags.Static | BindingFlags.Public);
+                if (p != null) p.SetValue(null, Level.Value); else menu.GetField("LevelNumber").SetValue(null, Level.Value);
+            }
+            Runtime.BeginSceneLoad();
+            var later = new List<string>();
+            foreach (var line in Lines(scene))
+            {
+                if (line.StartsWith("set ") || line.StartsWith("onclick ") || line.StartsWith("inactive ")) { later.Add(line); continue; }
+                var parts = line.Split(new[] { ':' }, 2);
                 var go = Make(parts[0].Trim());
                 if (go.name == "Main Camera") go.tag = "MainCamera";
-                foreach (var typeName in parts[1].Split(',').Select(s => s.Trim()))
+                foreach (var typeName in parts[1].Split(',').Select(x => x.Trim()).Where(x => x.Length > 0))
                 {
                     var t = FindType(typeName);
-                    if (t == null) missing.Add(typeName);
-                    else if (go.GetComponent(t) == null) go.AddComponent(t);
+                    if (t == null) throw new Exception("scene " + scene + ": no component type " + typeName);
+                    if (go.GetComponent(t) == null) go.AddComponent(t);
                 }
             }
-            if (missing.Count > 0) Console.Error.WriteLine("(not in this build: " + string.Join(", ", missing) + ")");
+            foreach (var line in later) Apply(line);
             foreach (var c in Object.FindObjectsOfType<MonoBehaviour>().ToArray()) Fill(c, 0);
             Runtime.EndSceneLoad();
+        }
+
+        static GameObject At(string path)
+        {
+            var parts = path.Split(new[] { '/' }, 2);
+            var root = Runtime.Roots().FirstOrDefault(g => g.name == parts[0]);
+            var t = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+            if (t == null) throw new Exception("scene: no object " + path);
+            return t.gameObject;
+        }
+
+        static void Apply(string line)
+        {
+            var words = line.Split(new[] { ' ' }, 2);
+            if (words[0] == "inactive") { At(words[1].Trim()).SetActive(false); return; }
+            var sides = words[1].Split(new[] { '=' }, 2);
+            var left = sides[0].Trim();
+            var target = At(left.Substring(0, left.LastIndexOf(' ')).Trim());
+            var member = left.Substring(left.LastIndexOf(' ') + 1).Split('.');
+            var right = sides[1].Trim();
+            if (words[0] == "onclick")
+            {
+                var r = right.Split(' ');
+                var handler = At(r[0]);
+                var m = r[1].Split('.');
+                var comp = handler.GetComponent(FindType(m[0]));
+                var method = comp.GetType().GetMethod(m[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                object[] args = r.Length > 2 ? new object[] { Convert.ChangeType(r[2], method.GetParameters()[0].ParameterType) } : new object[0];
+                var button = target.GetComponent<UnityEngine.UI.Button>();
+                if (button != null) button.onClick.AddListener(() => method.Invoke(comp, args));
+                else target.GetComponent<UnityEngine.UI.Toggle>().onValueChanged.AddListener(v => method.Invoke(comp, method.GetParameters().Length == 1 ? new object[] { v } : args));
+                return;
+            }
+            var owner = target.GetComponent(FindType(member[0]));
+            var field = Cloner.SerializedFields(owner.GetType()).First(f => f.Name == member[1]);
+            field.SetValue(owner, Value(field.FieldType, right));
+        }
+
+        static object Value(Type t, string text)
+        {
+            if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                var items = text.Split(',').Select(x => Value(e, x.Trim())).ToArray();
+                var arr = Array.CreateInstance(e, items.Length);
+                Array.Copy(items, arr, items.Length);
+                return t.IsArray ? (object)arr : Activator.CreateInstance(t, arr);
+            }
+            if (t == typeof(GameObject)) return At(text);
+            if (typeof(Component).IsAssignableFrom(t)) return At(text).GetComponent(t);
+            if (typeof(Object).IsAssignableFrom(t)) return Runtime.CreatePlaceholder(t, text);
+            if (t.IsEnum) return Enum.Parse(t, text);
+            return Convert.ChangeType(text, t, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         static GameObject Make(string path)

@@ -5,7 +5,6 @@ using _WildCity.Procedual;
 using _WildCity.Procedual.GraphicsSections;
 using _WildCity.Procedual.Sections;
 
-using _WildCity.Procedual.GroundGenerators;
 using MiveRix;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using _WildCity;
-using _WildCity.Contoller.Data;
 using _WildCity.Map;
 using _WildCity.Procedual;
 using _WildCity.Procedual.Sections;

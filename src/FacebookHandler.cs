@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Amazon;
 using UnityEngine.UI;
 using Amazon.DynamoDBv2;
-using Amazon.DynamoDBv2.Model;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.CognitoIdentity;
 using SmartLocalization;
@@ -18,6 +17,7 @@ using Facebook.Unity;
 using _WildCity.PowerUp;
 using _WildCity.Map;
 using Google2u;
+using MiveRix;
 
 public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 
@@ -210,7 +210,7 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 	}
 
 	private static void GetAvatarPictureFromFacebook(Friend friend) {
-		FB.API (Util.GetPictureURL (friend.ID, 128, 128), HttpMethod.GET, delegate (IGraphResult pictureResult) {
+		FB.API (Galbezo.Social.Facebook.FacebookUtils.GetPictureURL (friend.ID, 128, 128), HttpMethod.GET, delegate (IGraphResult pictureResult) {
 			if (pictureResult.Error != null) {
 				Debug.LogError (pictureResult.Error);
 			} else {

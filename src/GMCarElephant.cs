@@ -9,7 +9,6 @@ using _WildCity.Procedual;
 using ProceduralToolkit;
 using AdvancedInspector;
 
-using ControlFreak2;
 
 /// <summary>
 /// Adds elephants facing the cars of a GMCarsHorizontal module in the same section; does nothing

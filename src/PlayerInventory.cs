@@ -6,8 +6,6 @@ using Google2u;
 using GameAnalyticsSDK;
 using SIS;
 using MiveRix;
-using MiveRix.Notifications;
-using UI;
 using UnityEngine;
 using _WildCity.PowerUp;
 
@@ -408,7 +406,7 @@ public static class PlayerInventory
         return true;
     }
 
-    private static int GetUnlockedItems(ICollection<ItemLevelInfo> infos)
+    private static int GetUnlockedItems(IEnumerable<ItemLevelInfo> infos)
     {
         int unlocked = 0;
         foreach (ItemLevelInfo info in infos)
@@ -421,7 +419,7 @@ public static class PlayerInventory
         return unlocked;
     }
 
-    private static int GetLevelUpsDone(ICollection<ItemLevelInfo> infos)
+    private static int GetLevelUpsDone(IEnumerable<ItemLevelInfo> infos)
     {
         int levelUps = 0;
         foreach (var info in infos)

@@ -1,14 +1,10 @@
 using Google2u;
-using GalnoZa.Utils;
 using UnityEngine;
-using AssemblyCSharp;
 using MiveRix;
-using _WildCity.Gamezebo;
 using SIS;
 using System;
 using SmartLocalization;
 using UnityEngine.UI;
-using TinyPopupManager;
 
 using _WildCity.Rewards;
 
@@ -68,9 +64,9 @@ public class RewardBoxPopup : Singleton<RewardBoxPopup>
 
 	bool _showTime = false;
 
-	public void Show(RewardBox box, int index, string productId, bool showTime = true, bool showUnlock = false)
+	public void Show(RewardBox box, int index = -1, string productID = null, bool showTime = true, bool showUnlock = false)
 	{
-		_productId = productId;
+		_productId = productID;
 
 		_index = index;
 		_box = box;

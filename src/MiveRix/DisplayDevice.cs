@@ -7,14 +7,9 @@ namespace MiveRix
     /// </summary>
     public static class DisplayDevice
     {
-        /// <summary>
-        /// Used when the device reports no dpi (Screen.dpi is 0).
-        /// </summary>
-        private const float DefaultDpi = 160f;
-
         public static float DotsPerCentimeter
         {
-            get { return (Screen.dpi > 0 ? Screen.dpi : DefaultDpi) / 2.54f; }
+            get { return Screen.dpi / 2.54f; }
         }
     }
 }

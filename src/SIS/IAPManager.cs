@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Assertions;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 
 namespace SIS
 {

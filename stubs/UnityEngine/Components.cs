@@ -25,6 +25,7 @@ namespace UnityEngine
         public void Apply() { }
         public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
         public byte[] EncodeToPNG() { return new byte[0]; }
+        public byte[] EncodeToJPG() { return new byte[0]; }
     }
     public partial class RenderTexture : Texture { }
     public partial class Sprite : Object
@@ -74,6 +75,7 @@ namespace UnityEngine
         public void EnableKeyword(string k) { m_Props["kw:" + k] = true; }
         public void DisableKeyword(string k) { m_Props.Remove("kw:" + k); }
         public void CopyPropertiesFromMaterial(Material m) { foreach (var p in m.m_Props) m_Props[p.Key] = p.Value; }
+        public bool SetPass(int pass) { return true; }
     }
     public partial class Mesh : Object
     {
@@ -107,6 +109,8 @@ namespace UnityEngine
         public void UploadMeshData(bool noLonger) { }
     }
     public partial class Font : Object { }
+    public partial class GUIText : Behaviour { public string text { get; set; } }
+    public partial class GUITexture : Behaviour { public Texture texture { get; set; } }
     public partial class AudioClip : Object { public float length { get; set; } = 1; public int samples { get; set; } public int frequency { get; set; } = 44100; }
     public partial class AnimationClip : Object { public float length { get; set; } = 1; public bool legacy { get; set; } public WrapMode wrapMode { get; set; } }
     public partial class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }

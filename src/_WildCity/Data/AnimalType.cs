@@ -1,4 +1,3 @@
-using _WildCity.Enemies.MovementTypes;
 using _WildCity.Enemies.Spawn;
 using _WildCity.Procedual.GraphicsSections;
 using UnityEngine;

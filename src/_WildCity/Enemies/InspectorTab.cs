@@ -1,4 +1,3 @@
-using _Wildcity.Procedual.Entities;
 using UnityEngine;
 
 

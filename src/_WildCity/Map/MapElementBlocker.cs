@@ -12,7 +12,7 @@ namespace _WildCity.Map
 	/// A non-walkable tile element. It breaks when the player hits it, or when an enemy whose
 	/// weight is higher than its own hits it.
 	/// </summary>
-	public class MapElementBlocker : MapElement, ICollisionDestroyable
+	public class MapElementBlocker : MapElement, ICollisionDestroyable, ICollisionObject
 	{
 		private readonly BiomeType _biomeType;
 		private readonly bool _isSidewalk;

@@ -5,7 +5,6 @@ using System.Linq;
 using _WildCity.Data;
 using _WildCity.Map;
 using _WildCity.Procedual;
-using _WildCity.Procedual.Streets;
 using AdvancedInspector;
 using DG.Tweening;
 using Google2u;
@@ -17,6 +16,7 @@ using AnimationCurve = UnityEngine.AnimationCurve;
 
 namespace _WildCity.PowerUp
 {
+    using Unitilities.Tuples;
     /// <summary>
     /// Holds the single active powerup, plans where powerups appear in each level, and counts
     /// activations for rewards and analytics.

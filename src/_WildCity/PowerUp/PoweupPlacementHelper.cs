@@ -4,7 +4,6 @@ using _WildCity.Data;
 using _WildCity.Map;
 using _WildCity.Procedual;
 using _WildCity.Procedual.Sections;
-using HeurekaGames.Pattern;
 using ProceduralToolkit;
 using MiveRix;
 using Unitilities.Tuples;

@@ -1,4 +1,3 @@
-using _WildCity.Controller;
 using DG.Tweening;
 using MiveRix;
 using UnityEngine;

@@ -52,7 +52,7 @@ namespace _WildCity.Procedual
                 var powerUpType = Singleton<PowerupManager>.Instance.GetAfterCurveSectionPowerup(c.NextPowerup);
                 if (point != null)
                 {
-                    Singleton<PowerupManager>.Instance.RegisterPowerupSpawn(GetWorldPosition(point.Value), powerUpType);
+                    Singleton<PowerupManager>.Instance.RegisterPowerupSpawn(GetWorldPosition(point.Value), powerUpType, false);
 
                 }
 

@@ -8,7 +8,7 @@ namespace _WildCity.Procedual
     {
         private readonly BiomeZone[] _biomes;
 
-        public BiomeMap(BiomeZone[] biomes)
+        public BiomeMap(params BiomeZone[] biomes)
         {
             _biomes = biomes;
         }

@@ -37,7 +37,7 @@ namespace Galbezo.Social.Facebook
         /// </summary>
         /// <param name="RequestingLeaderboard"></param>
         /// <returns></returns>
-        public override IEnumerator RequestUpdate(Leaderboard RequestingLeaderboard)
+        public override IEnumerator RequestUpdate(Galbezo.Social.Leaderboard.Leaderboard RequestingLeaderboard)
         {
             // Without publish permission nothing is delivered, so the group keeps its old update
             // time and the next 10-second Leaderboard cycle asks again.
@@ -89,7 +89,7 @@ namespace Galbezo.Social.Facebook
             Data.Add("score", Score.ToString());
 
             FB.API("/me/scores",
-                Facebook.Unity.HttpMethod.POST,
+                HttpMethod.POST,
                 delegate (IGraphResult r)
                 {
                     Debug.Log("Score submission result: " + r);
@@ -146,7 +146,7 @@ namespace Galbezo.Social.Facebook
             bool IsRequestingData = true;
 
             FB.API("app/scores",
-                Facebook.Unity.HttpMethod.GET,
+                HttpMethod.GET,
                 delegate (IGraphResult result) {
                     Debug.Log(result);
 
@@ -227,7 +227,7 @@ namespace Galbezo.Social.Facebook
 
             FB.API(
                 FacebookUtils.GetPictureURL(Entry.ID),
-                Facebook.Unity.HttpMethod.GET,
+                HttpMethod.GET,
                 delegate (IGraphResult result) {
                     if (result.Error == null) {
                         FacebookPictureURL = FacebookUtils.DeserializePictureURLString(result.RawResult);

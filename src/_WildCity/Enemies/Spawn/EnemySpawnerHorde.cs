@@ -46,7 +46,7 @@ namespace _WildCity.Enemies.Spawn
             // lanes on a horizontal section give (2, 0, 0).
             float laneOfSet = _lanes / 2f;
             Vector3 laneOffset = new Vector3(laneOfSet, 0,0);
-            if (_sectionDirection == SectionDirection.Horizontal)
+            if (_sectionDirection == SectionDirection.Right)
             {
                 laneOffset.x = laneOfSet;
             }
@@ -85,7 +85,7 @@ namespace _WildCity.Enemies.Spawn
                     Vector3 relativPosOffset = new Vector3(x, 0f, z);
                     // Lane index runs across and row index runs back. Vertical sections swap the
                     // axes and flip the row sign.
-                    if (_sectionDirection == SectionDirection.Horizontal)
+                    if (_sectionDirection == SectionDirection.Right)
                     {
                         relativPosOffset.x = x;
                         if (_spawnFromLeft)

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using HeurekaGames.Pattern;
+using MiveRix;
 using ProceduralToolkit;
 using UnityEngine;
 

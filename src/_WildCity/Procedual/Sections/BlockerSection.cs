@@ -1,7 +1,6 @@
 using _WildCity.Map;
 using _WildCity.Procedual;
 using _WildCity.Procedual.GraphicsSections;
-using _WildCity.Procedual.GroundGenerators;
 
 using _WildCity.Procedual.Sections.Gameplay;
 

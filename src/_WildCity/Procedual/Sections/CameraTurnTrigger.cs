@@ -1,3 +1,4 @@
+using MiveRix;
 using UnityEngine;
 
 namespace _WildCity.Procedual.Sections

@@ -1,4 +1,3 @@
-using _WildCity.Procedual.Objects;
 using _WildCity.Procedual.Sections.Gameplay;
 
 namespace _WildCity.Procedual.Sections
@@ -6,7 +5,7 @@ namespace _WildCity.Procedual.Sections
     /// <summary>
     /// Rest stretch: inherits random length and adds no special content.
     /// </summary>
-    [Code.CodeOnly]
+    [CodeOnly]
     public class ChillSection : RandomLengthSection
     {
     }

@@ -2,7 +2,6 @@ using _WildCity.Map;
 using _WildCity.Procedual;
 using _WildCity.Procedual.GameplayModules;
 using _WildCity.Procedual.GraphicsSections;
-using _WildCity.Procedual.GroundGenerators;
 using _WildCity.Procedual.Sections;
 using System;
 using System.Collections.Generic;

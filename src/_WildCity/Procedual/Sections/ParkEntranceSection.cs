@@ -74,7 +74,7 @@ namespace _WildCity.Procedual.Sections {
     }
 
     protected override void CreateSpecialVisuals() {
-      EnviormentGraphicsPlacer.PlaceGraphics(_graphicsSection, LogicalStartPosition, CurrentCurve, true, _genericGraphicsLayout);
+      EnviormentGraphicsPlacer.PlaceGraphics(_graphicsSection.GraphicsSection, LogicalStartPosition, CurrentCurve, true, _genericGraphicsLayout);
 
       SpecialVisuals.SpawnRiver(Point.Zero, this, Length);
     }

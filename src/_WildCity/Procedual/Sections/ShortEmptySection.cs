@@ -1,4 +1,3 @@
-using _WildCity.Procedual.GroundGenerators;
 
 using _WildCity.Procedual;
 using _WildCity.Procedual.GraphicsSections;

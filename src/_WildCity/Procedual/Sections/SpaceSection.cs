@@ -3,7 +3,6 @@ using UnityEngine;
 using _WildCity.Map;
 using _WildCity.Procedual;
 using _WildCity.Procedual.GraphicsSections;
-using _WildCity.Procedual.GroundGenerators;
 
 namespace _WildCity.Procedual.Sections {
   /// <summary>

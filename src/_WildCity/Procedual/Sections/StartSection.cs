@@ -101,7 +101,7 @@ namespace _WildCity.Procedual.Sections
 
         protected override void CreateSpecialVisuals()
         {
-            BiomeCurveBehaviour bio = this.CurrentCurve.Biome;
+            BiomeHolder bio = this.CurrentCurve.Biome;
 
 
             GraphicsSectionBehaviour gsb = bio.StartSection;

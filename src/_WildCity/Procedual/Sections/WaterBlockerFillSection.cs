@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using _WildCity.Map;
 using _WildCity.Procedual.GraphicsSections;
-using _WildCity.Procedual.Objects;
 using _WildCity.Procedual.Sections.Gameplay;
 using AdvancedInspector;
 using UnityEngine;

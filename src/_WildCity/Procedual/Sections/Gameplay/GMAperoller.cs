@@ -152,7 +152,7 @@ namespace _WildCity.Procedual.Sections.Gameplay
 
                 // In park biomes the section's first row is also marked as a horizontal lane and
                 // gets side ground on both sides, even when no roller was placed.
-                if (sectionPlacement.CurrentCurve.Biome.BiomeType == BiomeType.Park)
+                if (sectionPlacement.CurrentCurve.Biome.BiomeType == GraphicsSections.BiomeType.Park)
                 {
                     int logicPos = sectionPlacement.SectionStartPosition;
                     SectionMapGenerator.RegisterHorizontalLane(logicPos, false);

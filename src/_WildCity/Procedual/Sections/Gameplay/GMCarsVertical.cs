@@ -5,7 +5,6 @@ using _WildCity.Enemies.Spawn;
 using _WildCity.Map;
 using _WildCity.Procedual;
 using AdvancedInspector;
-using ControlFreak2;
 
 
 namespace _WildCity.Procedual.Sections.Gameplay

@@ -9,8 +9,7 @@ using _WildCity.Procedual;
 using ProceduralToolkit;
 using AdvancedInspector;
 
-using ControlFreak2;
-using _WildCity.Enemies.Crab;
+using static _WildCity.Enemies.Crab;
 
 namespace _WildCity.Procedual.Sections.Gameplay
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using _WildCity.Enemies.Spawn;
-using _WildCity.GameplayElements;
 using _WildCity.Map;
 using ProceduralToolkit;
 using MiveRix;

@@ -8,7 +8,6 @@ using _WildCity.Procedual;
 using System;
 using ProceduralToolkit;
 using AdvancedInspector;
-using ControlFreak2;
 
 
 namespace _WildCity.Procedual.Sections.Gameplay

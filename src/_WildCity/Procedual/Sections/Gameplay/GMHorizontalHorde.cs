@@ -1,7 +1,5 @@
-using _WildCity.Effects;
 using _WildCity.Enemies;
 using _WildCity.Enemies.Spawn;
-using _WildCity.GameplayElements;
 using _WildCity.Map;
 using AdvancedInspector;
 using MiveRix;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using _WildCity.Effects;
 using _WildCity.Enemies;
 using _WildCity.Enemies.Spawn;
-using _WildCity.GameplayElements;
 using _WildCity.Map;
 using AdvancedInspector;
 using ProceduralToolkit;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using _WildCity.Enemies;
 using _WildCity.Enemies.Spawn;
-using _WildCity.GameplayElements;
 using _WildCity.Map;
 using MiveRix;
 using MiveRix.Scripts;

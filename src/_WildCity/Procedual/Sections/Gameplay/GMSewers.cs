@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using _WildCity.Effects;
 using _WildCity.Map;
 using AdvancedInspector;
 using ProceduralToolkit;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _WildCity.Effects;
 using _WildCity.Map;
 using AdvancedInspector;
 using ProceduralToolkit;

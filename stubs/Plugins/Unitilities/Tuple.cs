@@ -1,0 +1,18 @@
+// Stand-in for Unitilities (Unitilities.Tuples): a plain pair with fields first and second.
+using System;
+
+namespace Unitilities.Tuples
+{
+    [Serializable]
+    public class Tuple<T1, T2>
+    {
+        public T1 first;
+        public T2 second;
+
+        public Tuple(T1 first, T2 second)
+        {
+            this.first = first;
+            this.second = second;
+        }
+    }
+}
