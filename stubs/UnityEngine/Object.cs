@@ -64,7 +64,7 @@ namespace UnityEngine
         {
             if (t == typeof(GameObject)) return Runtime.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
             return Runtime.SceneObjects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.m_Components).Where(c => t.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)).ToArray();
+                .SelectMany(g => g.m_Components).Where(c => t.IsInstanceOfType(c) && !c.m_Destroyed).ToArray();
         }
     }
 
