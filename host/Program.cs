@@ -94,7 +94,8 @@ namespace Host
         {
             var all = UnityEngine.Object.FindObjectsOfType<Selectable>().Select(s => s.gameObject).Distinct().ToList();
             return all.FirstOrDefault(g => Path(g.transform) == name || Path(g.transform).EndsWith("/" + name))
-                ?? all.FirstOrDefault(g => g.name == name);
+                ?? all.FirstOrDefault(g => g.name == name)
+                ?? all.FirstOrDefault(g => g.GetComponentsInChildren<Text>().Any(x => x.text == name));
         }
 
         public static string Path(Transform t)
@@ -122,13 +123,27 @@ namespace Host
         {
             if (!t.gameObject.activeInHierarchy) return;
             var go = t.gameObject;
+            var canvas = go.GetComponent<Canvas>();
+            if (canvas != null && !canvas.enabled) return;
             var parts = go.GetComponents<Component>()
                 .Where(c => !(c is Transform))
                 .Select(Describe).Where(s => s != null).ToList();
             sb.Append(new string(' ', depth * 2)).Append(go.name);
             if (parts.Count > 0) sb.Append("  ").Append(string.Join("  ", parts));
+            if (!(t is RectTransform) && t.position != Vector3.zero) sb.Append("  @").Append(Pos(t.position));
             sb.Append('\n');
             foreach (Transform c in t) Show(c, depth + 1, sb);
+        }
+
+        static string Pos(Vector3 p)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:0.#}, {1:0.#}, {2:0.#})", p.x, p.y, p.z);
+        }
+
+        /// <summary>A button's colour when the game tinted it (white is the untinted default).</summary>
+        static string Tint(Color c)
+        {
+            return c == Color.white ? "" : string.Format(CultureInfo.InvariantCulture, ", colour {0:0.##} {1:0.##} {2:0.##}", c.r, c.g, c.b);
         }
 
         static string Describe(Component c)
@@ -140,7 +155,7 @@ namespace Host
             var toggle = c as Toggle;
             if (toggle != null) return "(toggle " + (toggle.isOn ? "on" : "off") + (toggle.IsInteractable() ? "" : ", disabled") + ")";
             var sel = c as Selectable;
-            if (sel != null) return sel.IsInteractable() ? "(button)" : "(button, disabled)";
+            if (sel != null) return (sel.IsInteractable() ? "(button" : "(button, disabled") + Tint(sel.colors.normalColor) + ")";
             var b = c as Behaviour;
             if (b != null && !b.enabled) return null;
             return c.GetType().Namespace == null || !c.GetType().Namespace.StartsWith("UnityEngine") ? "<" + c.GetType().Name + ">" : null;

@@ -18,12 +18,14 @@ namespace Host
 
         /// <summary>The scene files: scenes/NAME*.txt beside the program, read in name order. A line is
         /// `PATH: Type, Type` (an object with those components), `set PATH Type.field = value[, value]`
-        /// (a serialized field: a literal, or the object at a path), `onclick PATH = PATH Type.Method [int]`
-        /// (a Button's or Toggle's persistent listener), or `inactive PATH`.</summary>
+        /// (a serialized field: a literal, {json} of a serializable class or struct, or the object at a path;
+        /// `set PATH Transform.property = {json}` sets the transform), `onclick PATH = PATH Type.Method [int]`
+        /// (a Button's or Toggle's persistent listener; Type may be GameObject, as in `GameObject.SetActive true`), or
+        /// `inactive PATH`.</summary>
         static IEnumerable<string> Lines(string scene)
         {
             var dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
-            return System.IO.Directory.GetFiles(dir, scene + "*.txt").OrderBy(f => f, StringComparer.Ordinal)
+            return System.IO.Directory.GetFiles(dir, scene + "*.txt").OrderBy(f => System.IO.Path.GetFileNameWithoutExtension(f), StringComparer.Ordinal)
                 .SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"));
         }
 
@@ -47,6 +49,7 @@ namespace Host
                 var p = menu.GetProperty("LevelNumber", BindingFlags.Static | BindingFlags.Public);
                 if (p != null) p.SetValue(null, Level.Value); else menu.GetField("LevelNumber").SetValue(null, Level.Value);
             }
+            s_Kept = new HashSet<GameObject>(Runtime.Roots());
             Runtime.BeginSceneLoad();
             var later = new List<string>();
             foreach (var line in Lines(scene))
@@ -63,14 +66,19 @@ namespace Host
                 }
             }
             foreach (var line in later) Apply(line);
-            foreach (var c in Object.FindObjectsOfType<MonoBehaviour>().ToArray()) Fill(c, 0);
+            foreach (var c in Object.FindObjectsOfType<MonoBehaviour>().Where(c => !s_Kept.Contains(c.transform.root.gameObject)).ToArray()) Fill(c, 0);
             Runtime.EndSceneLoad();
         }
+
+        /// <summary>The roots kept from the scene before (DontDestroyOnLoad): not part of this scene's file.</summary>
+        static HashSet<GameObject> s_Kept = new HashSet<GameObject>();
+
+        static GameObject Root(string name) { return Runtime.Roots().FirstOrDefault(g => g.name == name && !s_Kept.Contains(g)); }
 
         static GameObject At(string path)
         {
             var parts = path.Split(new[] { '/' }, 2);
-            var root = Runtime.Roots().FirstOrDefault(g => g.name == parts[0]);
+            var root = Root(parts[0]);
             var t = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
             if (t == null) throw new Exception("scene: no object " + path);
             return t.gameObject;
@@ -82,7 +90,7 @@ namespace Host
             if (words[0] == "inactive") { At(words[1].Trim()).SetActive(false); return; }
             var sides = words[1].Split(new[] { '=' }, 2);
             var left = sides[0].Trim();
-            var target = At(left.Substring(0, left.LastIndexOf(' ')).Trim());
+            var target = At(words[0] == "onclick" ? left : left.Substring(0, left.LastIndexOf(' ')).Trim());
             var member = left.Substring(left.LastIndexOf(' ') + 1).Split('.');
             var right = sides[1].Trim();
             if (words[0] == "onclick")
@@ -90,7 +98,7 @@ namespace Host
                 var r = right.Split(' ');
                 var handler = At(r[0]);
                 var m = r[1].Split('.');
-                var comp = handler.GetComponent(FindType(m[0]));
+                object comp = m[0] == "GameObject" ? (object)handler : handler.GetComponent(FindType(m[0]));
                 var method = comp.GetType().GetMethod(m[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 object[] args = r.Length > 2 ? new object[] { Convert.ChangeType(r[2], method.GetParameters()[0].ParameterType) } : new object[0];
                 var button = target.GetComponent<UnityEngine.UI.Button>();
@@ -99,6 +107,7 @@ namespace Host
                 return;
             }
             var owner = target.GetComponent(FindType(member[0]));
+            if (owner is Transform) { var p = owner.GetType().GetProperty(member[1]); p.SetValue(owner, Value(p.PropertyType, right)); return; }
             var field = Cloner.SerializedFields(owner.GetType()).First(f => f.Name == member[1]);
             field.SetValue(owner, Value(field.FieldType, right));
         }
@@ -115,8 +124,9 @@ namespace Host
             }
             if (t == typeof(GameObject)) return At(text);
             if (typeof(Component).IsAssignableFrom(t)) return At(text).GetComponent(t);
-            if (typeof(Object).IsAssignableFrom(t)) return Runtime.CreatePlaceholder(t, text);
+            if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(text, t) ?? Runtime.CreatePlaceholder(t, text);
             if (t.IsEnum) return Enum.Parse(t, text);
+            if (text.StartsWith("{")) return JsonUtility.FromJson(text, t);
             return Convert.ChangeType(text, t, System.Globalization.CultureInfo.InvariantCulture);
         }
 
@@ -125,7 +135,7 @@ namespace Host
             Transform parent = null;
             foreach (var name in path.Split('/'))
             {
-                var t = parent == null ? Runtime.Roots().Select(g => g.transform).FirstOrDefault(x => x.name == name) : parent.Find(name);
+                var t = parent == null ? (Root(name) == null ? null : Root(name).transform) : parent.Find(name);
                 if (t == null)
                 {
                     t = new GameObject(name).transform;
@@ -146,7 +156,7 @@ namespace Host
                 Object value = null;
                 bool prefab = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Runtime.IsAsset(c.gameObject);
                 if (typeof(Component).IsAssignableFrom(t) && !prefab && t.Assembly != typeof(Object).Assembly)
-                    value = Object.FindObjectsOfType(t).FirstOrDefault();
+                    value = Object.FindObjectsOfType(t).OrderBy(o => s_Kept.Contains(((Component)o).transform.root.gameObject)).FirstOrDefault();
                 if (value == null && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
                     value = Child(c, f, t, prefab, depth);
                 if (value == null) value = Runtime.CreatePlaceholder(t, f.Name.TrimStart('_'));

@@ -1,19 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Start-up of the app: loads the player's inventory once; LoadingProgress reaches 1 when it is
-/// done.
+/// Start-up of the app. Loading is the player's inventory (which CloudManager loads), so
+/// LoadingProgress is 1 once it is there.
 /// </summary>
 public class AppStartManager : MonoBehaviour
 {
-    public static float LoadingProgress { get; private set; }
-
-    private void Awake()
+    public static float LoadingProgress
     {
-        if (!PlayerInventory.HasLoaded)
-        {
-            PlayerInventory.Load();
-        }
-        LoadingProgress = 1;
+        get { return PlayerInventory.HasLoaded ? 1f : 0f; }
     }
 }

@@ -120,7 +120,7 @@ public class CoinSpawner : Singleton<CoinSpawner>
                 continue;
             }
 
-            if (section.LogicalStartPosition + section.Length > DifficultyManager.LevelLength - 15)
+            if (section.LogicalStartPosition + section.Length >= DifficultyManager.LevelLength - 15)
             {
                 continue;
             }
@@ -360,6 +360,10 @@ public class CoinSpawner : Singleton<CoinSpawner>
                     // We try again since the coins/boxes/whatever were to close
                     tries += 1;
                 }
+            }
+            else
+            {
+                tries += 1;
             }
         }
 

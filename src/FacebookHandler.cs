@@ -66,7 +66,7 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 	#region Handling of Awake, Destroy, OnEnable and Start
 	
 	protected override void Awake() {
-		if (Instance != null) {
+		if (Instance != null && Instance != this) {
 			FriendList = Instance.FriendList;
 			_myFbId = Instance._myFbId;
 			_myName = Instance._myName;
@@ -434,7 +434,6 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 		_isUpdatingScores = false;
 		
 		UpdateLeaderboardUI ();
-		OnOnScoresReceived();
         yield return null;
     }
 

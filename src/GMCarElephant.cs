@@ -64,12 +64,12 @@ public class GMCarElephant : _WildCity.Procedual.Sections.Gameplay.GameplayModul
 				continue;
 			}
 
-            // Mirrors the car spawn point vertically; a point that lands below zero faces 180
-            // instead of 0.
-            spawnPoint.Y *= -1;
+            // Mirrors the car spawn point to the other side of the street; a point that lands left
+            // of the centre faces 180 instead of 0.
+            spawnPoint.X *= -1;
             float rot = 0;
 
-            if (spawnPoint.Y < 0)
+            if (spawnPoint.X < 0)
             {
                 rot = 180;
             }

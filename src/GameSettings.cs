@@ -1,16 +1,15 @@
 using MiveRix;
-using UnityEngine;
+using UTNotifications;
 
 /// <summary>
-/// The player's own settings, kept in PlayerPrefs so they last between sessions.
+/// The player's own settings; notifications are allowed through the notification service, which
+/// keeps the choice between sessions.
 /// </summary>
 public class GameSettings : ScriptableSingleton<GameSettings>
 {
-    private const string AllowNotificationsKey = "allowNotifications";
-
     public bool AllowNotifications
     {
-        get { return PlayerPrefs.GetInt(AllowNotificationsKey, 0) == 1; }
-        set { PlayerPrefs.SetInt(AllowNotificationsKey, value ? 1 : 0); }
+        get { return Manager.Instance.NotificationsEnabled(); }
+        set { Manager.Instance.SetNotificationsEnabled(value); }
     }
 }

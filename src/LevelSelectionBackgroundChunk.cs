@@ -35,7 +35,7 @@ public class LevelSelectionBackgroundChunk : MonoBehaviour
 	{
 		if (decorationPiece != null)
 		{
-			Destroy (decorationPiece.gameObject);
+			_pool.Despawn (decorationPiece);
 		}
 	}
 

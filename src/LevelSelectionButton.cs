@@ -142,6 +142,7 @@ public class LevelSelectionButton : MonoBehaviour
 			if (im == null)
 			{
 				Debug.LogError ("EMPTY!!!!!",this);
+				continue;
 			}
 			im.gameObject.SetActive (false);
 		}
@@ -239,7 +240,7 @@ public class LevelSelectionButton : MonoBehaviour
 			GSAreaBoxConfigRow row = GSAreaBoxConfig.Instance.Rows [i];
 			if (row._UnlockAfterLevel == lvl)
 			{
-				_chest.GetComponentInChildren <Image>().sprite = MiveRix.ScriptableSingleton <RewardBoxSettings>.Instance
+				_chest.GetComponentInChildren <Image>(true).sprite = MiveRix.ScriptableSingleton <RewardBoxSettings>.Instance
                 .GetRewardBoxSprite ((GSBoxConfig.rowIds)System.Enum.Parse (typeof (GSBoxConfig.rowIds),row._BoxType));
 				_chest.SetActive (true);
 				// Old listeners are removed first because buttons are given new level numbers and

@@ -34,7 +34,7 @@ public class LevelSelectionMenu : Singleton<LevelSelectionMenu>
     [Serializable]
     public class EnvironmentSettingParts
     {
-        public Transform[] decorationPrefabs;
+        public RectTransform[] decorationPrefabs;
         public BiomeTransitionMap biomeTransitions = new BiomeTransitionMap();
 
         public BiomeTransition GetBiomeTransition(BiomeType nextBiome)
@@ -115,6 +115,7 @@ public class LevelSelectionMenu : Singleton<LevelSelectionMenu>
             street.UpdateDisplay();
 
             var button = Instantiate(_buttonPrefab);
+            button.name = "Level" + (level + 1);
             float x = orientation == HorizontalOrientation.Right ? _buttonOffsetX : -_buttonOffsetX;
             PlaceOnMap(button.RectTransfrom, new Vector2(x, position.y));
             button.SetPosition(orientation);

@@ -76,7 +76,7 @@ public class OpenAllBoxesButton : Singleton<OpenAllBoxesButton>
 
         // OpenAll is passed to UseCoins as a callback. A false result stops here with nothing
         // unlocked.
-        if(!PlayerInventory.UseCoins(5000, () => OpenAll()))
+        if(!PlayerInventory.UseCoins(_openAllCost, () => OpenAll()))
             return false;
 
         // Only boxes with content are unlocked; empty slots stay as they are.
@@ -88,8 +88,7 @@ public class OpenAllBoxesButton : Singleton<OpenAllBoxesButton>
         }
         _buttonParent.SetActive(false);
         _lines.SetActive(false);
-        // Logged to GameAnalytics as a sink of 5000 coins.
-        GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "Coins", 5000, "Timer", "Timer");
+        GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "Coins", _openAllCost, "Timer", "Timer");
         if(_particles != null)
             _particles.Play();
         _boxSlotsAnim.SetTrigger("start");

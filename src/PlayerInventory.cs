@@ -142,7 +142,7 @@ public static class PlayerInventory
 
     public static int Lifes
     {
-        get { return 100; }
+        get { return DBManager.GetFunds("lifes"); }
     }
 
     public static void AddLifes(int amount, string itemID, bool ingame = false)
@@ -191,7 +191,7 @@ public static class PlayerInventory
 
     public static int Coins
     {
-        get { return 100100100; }
+        get { return DBManager.GetFunds("coins"); }
     }
 
     public static void AddCoins(int amount, bool fromStore, string packName = "", bool fromBox = false)

@@ -59,6 +59,9 @@ public class PowerupInfoDisplay : MonoBehaviour
 
     private void OnClick()
     {
+        // Seen once opened: the new-item badges count it no more.
+        PlayerInventory.GetPowerupInfo(_powerup).New = false;
+        PlayerInventory.Save();
         Singleton<PowerupInfoPopup>.Instance.Show(_powerup, PlayerInventory.GetPowerupInfo(_powerup));
     }
 }

@@ -24,14 +24,15 @@ public class ResetStaminaButton : MonoBehaviour
 
     public void OnDestroy()
     {
+        PlayerInventory.Loaded -= OnEnable;
         PlayerInventory.SelectedanimalChanged -= OnEnable;
     }
 
     void OnClick()
     {
         var perLevel = Google2u.GSPowerupSystemConfig.Instance.GetRow(Google2u.GSPowerupSystemConfig.rowIds.StaminaResetCost)._PerLevel;
-        // The cost table is indexed by level minus one, e.g. level 1 uses the first entry.
-        var cost = perLevel[PlayerInventory.SelectedAnimalInfo.Level - 1];
+        // The cost row holds a single entry for every level.
+        var cost = perLevel[0];
         if (!PlayerInventory.UseCoins(cost, OnClick))
             return;
         // DateTime.MinValue puts the finish time in the past, so the cooldown counts as over.
@@ -59,7 +60,7 @@ public class ResetStaminaButton : MonoBehaviour
         if(animalInfo.StaminaCooldownFinishTime > DateTime.Now)
         {
             var perLevel = Google2u.GSPowerupSystemConfig.Instance.GetRow(Google2u.GSPowerupSystemConfig.rowIds.StaminaResetCost)._PerLevel;
-            var cost = perLevel[PlayerInventory.SelectedAnimalInfo.Level - 1];
+            var cost = perLevel[0];
             _costText.text = cost.ToString();
             _costText.transform.parent.gameObject.SetActive(true);
             _button.interactable = true;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The run button: starts the level held in LevelSelectionMenu.LevelNumber by loading the game
-/// scene behind the loading overlay.
+/// scene behind the loading overlay, which opens again once the scene is loaded.
 /// </summary>
 public class StartGameButton : Singleton<StartGameButton>
 {
@@ -17,6 +17,10 @@ public class StartGameButton : Singleton<StartGameButton>
     private void OnClick()
     {
         Singleton<TutorialManager>.Instance.StartGameClicked();
-        Singleton<LoadingManager>.Instance.Show(() => SceneManager.LoadScene("game"));
+        Singleton<LoadingManager>.Instance.Show(() =>
+        {
+            SceneManager.LoadScene("game");
+            Singleton<LoadingManager>.Instance.Hide();
+        });
     }
 }

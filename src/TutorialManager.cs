@@ -445,6 +445,8 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 	PowerupType? _powerupTutorialActive;
 	bool _showingPowerupTutorial;
 	bool _animalUnlockStartedInternal;
+	bool _animalUpgradeStartedInternal;
+	bool _powerupUpgradeStartedInternal;
 	int _blockerJump;
 	Coroutine _tapReminderCoroutine;
 	bool _loaded;
@@ -497,8 +499,9 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 				}
 				else
 				{
-					// Inventory is already loaded, so the handler runs on the next frame instead
-					// of waiting for the event.
+					// Inventory is already loaded, so the saved progress is read now and the handler
+					// runs on the next frame instead of waiting for the event.
+					Load();
 					this.DelayExec(0, PlayerInventoryOnLoaded);
 				}
 			}
@@ -1028,6 +1031,13 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 
 	void DoAnimalsUpgradeTutorial()
 	{
+		// Once per menu session: CheckTutorialProgress re-enters itself and BoxOpened asks again,
+		// and a second hand on the same button would throw.
+		if (_animalUpgradeStartedInternal)
+		{
+			return;
+		}
+		_animalUpgradeStartedInternal = true;
 		_slotmachineParent.SetActive(false);
 		_animalsButtonMask.SetActive(true);
 		ShowHand(_animalsButton, () =>
@@ -1066,6 +1076,13 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 	[Inspect]
 	void DoPowerupUpgradeTutorial()
 	{
+		// Once per menu session: CheckTutorialProgress re-enters itself and BoxOpened asks again,
+		// and a second hand on the same button would throw.
+		if (_powerupUpgradeStartedInternal)
+		{
+			return;
+		}
+		_powerupUpgradeStartedInternal = true;
 		_slotmachineParent.SetActive(false);
 		_animalsButtonMask.SetActive(true);
 		ShowHand(_animalsButton, () =>

@@ -110,6 +110,8 @@ namespace SIS{
 			}
 
 			LoadingSpinner.Hide ();
+			// A product paid in coins took them from the funds directly.
+			PlayerInventory.UpdateCoins ();
 
 			int tempCoins = 0;
 			bool log = true;

@@ -133,6 +133,8 @@ namespace _WildCity
                 DoDashMove();
             else if (_jumping)
                 DoJumpMove();
+            else if (_platform != null)
+                FollowPlatform();
 
             if (_levelFinished)
                 return;
@@ -239,8 +241,8 @@ namespace _WildCity
         }
 
         /// <summary>
-        /// Walkable tiles can be entered; a blocker only by a player breaking through it, and not
-        /// if it also blocks invincible players. Off the map there is no tile.
+        /// Walkable tiles can be entered; a blocker only with the invincibility power-up, and not if
+        /// it also blocks invincible players. Off the map there is no tile.
         /// </summary>
         private bool CanEnter(Point point)
         {
@@ -252,7 +254,7 @@ namespace _WildCity
                 return true;
             var blocker = top as MapElementBlocker;
             return blocker != null && !blocker.BlockInviPlayer &&
-                   (_dashing || Singleton<PowerupManager>.Instance.ActivePowerup is InvincibilityPowerup);
+                   Singleton<PowerupManager>.Instance.ActivePowerup is InvincibilityPowerup;
         }
 
         private void StartJump(Vector3 end)
@@ -310,7 +312,7 @@ namespace _WildCity
 
         private void CheckLevelEnd()
         {
-            if (_levelFinished || LogicalPosition < MapManager.Instance.LevelLength - 1)
+            if (_levelFinished || LogicalPosition < MapManager.Instance.LevelLength)
                 return;
             _levelFinished = true;
             ResultsMenu.Instance.Show(true, ScoreManager.Instance.Coins, ScoreManager.Instance.Diamonds, true);
@@ -318,7 +320,8 @@ namespace _WildCity
 
         /// <summary>
         /// Returns false when the player survives: while invincible, flying, shielded (the shield
-        /// takes the hit) or after the level is won. Falling behind the camera gets through shields.
+        /// takes one hit and ends), rescued from water by the ring (used up) or after the level is
+        /// won. Falling behind the camera gets through shields.
         /// </summary>
         public bool Die(KillReason killReason, DeathAnims deathAnim)
         {
@@ -335,6 +338,12 @@ namespace _WildCity
                 if (shield != null)
                 {
                     shield.TakeHit();
+                    shield.End();
+                    return false;
+                }
+                if (powerup is RescueRingPowerup && killReason == KillReason.Water)
+                {
+                    powerup.End();
                     return false;
                 }
             }
@@ -373,10 +382,15 @@ namespace _WildCity
             _invincibleUntil = Mathf.Max(_invincibleUntil, Time.time + duration);
         }
 
+        /// <summary>
+        /// The run goes on along the curve, which becomes active: what waits for it starts.
+        /// </summary>
         public void Turn(Curve curve)
         {
             _curve = curve;
             Singleton<CameraController>.Instance.Turn(curve);
+            if (curve.OnBecomesActive != null)
+                curve.OnBecomesActive();
         }
 
         public void RotateToFront()
@@ -408,8 +422,8 @@ namespace _WildCity
         }
 
         /// <summary>
-        /// The platform's movement of one step; a running hop moves along. Carried off the map, the
-        /// player drowns. A dash or flight has already left the platform.
+        /// The platform's movement of one step; a running hop moves along. A dash or flight has
+        /// already left the platform.
         /// </summary>
         public void MoveOffset(Vector3 offset)
         {
@@ -418,9 +432,19 @@ namespace _WildCity
             transform.position += offset;
             _jumpStart += offset;
             _jumpEnd += offset;
-            UpdateMapPosition();
-            if (MapManager.Instance.GameplayLayout.GetElementAt(_mapPos) == null)
+        }
+
+        /// <summary>
+        /// The carried player changes tile once the platform is on the new tile, so it never leaves
+        /// the platform's tile. Carried off the map, the player drowns.
+        /// </summary>
+        private void FollowPlatform()
+        {
+            var element = MapManager.Instance.GameplayLayout.GetElementAt(MapManager.GetMapPos(transform));
+            if (element == null)
                 Die(KillReason.WaterOutOfMap, DeathAnims.Drowning);
+            else if (element.CollisionObjectsOnMe.Contains(_platform))
+                UpdateMapPosition();
         }
 
         #endregion

@@ -242,9 +242,65 @@ namespace UnityEngine
             }
             if (s_Art.Any(a => a.IsAssignableFrom(t)) && FileFor(path, ".png", ".wav", ".mp3", ".obj", ".mat", ".asset", ".json") != null)
                 return Runtime.CreatePlaceholder(t, Path.GetFileName(path));
-            if ((t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && FileFor(path, ".prefab", ".prefab.json") != null)
+            if ((t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && FileFor(path, ".prefab.json") != null)
+            {
+                var go = Prefab(JObject.Parse(File.ReadAllText(FileFor(path, ".prefab.json"))), Path.GetFileName(path));
+                return t == typeof(GameObject) ? go : (Object)go.GetComponent(t);
+            }
+            if ((t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && FileFor(path, ".prefab") != null)
                 return Runtime.CreatePlaceholder(t, Path.GetFileName(path));
             return null;
+        }
+
+        /// <summary>A prefab file: {"components": {"Type.FullName": {fields}}, "children": {"name": {"position": {"x":..},
+        /// "components": .., "children": ..}}}; fields by JsonUtility rules, "./child/path" (or a list of them) naming
+        /// an object of the prefab itself, the rest as a blank prefab leaves them.</summary>
+        static GameObject Prefab(JObject json, string name)
+        {
+            bool saved = Runtime.CreatingAssets;
+            Runtime.CreatingAssets = true;
+            try
+            {
+                var go = new GameObject(name);
+                var own = new List<KeyValuePair<Component, JProperty>>();
+                foreach (var c in ((JObject)json["components"] ?? new JObject()).Properties())
+                {
+                    var comp = go.AddComponent(FindType(c.Name));
+                    var fields = (JObject)c.Value.DeepClone();
+                    foreach (var f in fields.Properties().Where(f => IsOwn(f.Value)).ToList())
+                    {
+                        own.Add(new KeyValuePair<Component, JProperty>(comp, f));
+                        f.Remove();
+                    }
+                    JsonConvert.PopulateObject(fields.ToString(), comp, JsonUtility.Settings);
+                }
+                foreach (var c in ((JObject)json["children"] ?? new JObject()).Properties())
+                {
+                    var child = Prefab((JObject)c.Value, c.Name).transform;
+                    child.SetParent(go.transform, false);
+                    if (c.Value["position"] != null) child.localPosition = c.Value["position"].ToObject<Vector3>(JsonSerializer.Create(JsonUtility.Settings));
+                }
+                Func<JToken, Type, object> find = (p, type) =>
+                {
+                    var t = go.transform.Find(p.ToString().Substring(2));
+                    return type == typeof(GameObject) ? t.gameObject : type == typeof(Transform) ? t : (object)t.GetComponent(type);
+                };
+                foreach (var r in own)
+                {
+                    var field = Cloner.SerializedFields(r.Key.GetType()).First(f => f.Name == r.Value.Name);
+                    if (r.Value.Value.Type != JTokenType.Array) { field.SetValue(r.Key, find(r.Value.Value, field.FieldType)); continue; }
+                    var list = (System.Collections.IList)Activator.CreateInstance(field.FieldType);
+                    foreach (var p in r.Value.Value) list.Add(find(p, field.FieldType.GetGenericArguments()[0]));
+                    field.SetValue(r.Key, list);
+                }
+                return go;
+            }
+            finally { Runtime.CreatingAssets = saved; }
+        }
+
+        static bool IsOwn(JToken v)
+        {
+            return v.Type == JTokenType.String ? v.ToString().StartsWith("./") : v.Type == JTokenType.Array && v.Any() && v.All(IsOwn);
         }
 
         internal static Type FindType(string name)

@@ -270,10 +270,10 @@ namespace UnityEngine
             SceneManagement.SceneManager.RaiseLoaded(name);
         }
 
-        /// <summary>Forgets every object and resets time (a fresh start, as for a new run of the app).</summary>
+        /// <summary>Destroys the scene's objects (OnDisable, OnDestroy) and resets time: a fresh start, as for a new run of the app.</summary>
         public static void Reset()
         {
-            foreach (var g in s_Objects.ToArray()) g.m_Destroyed = true;
+            foreach (var g in SceneObjects().Where(x => x.transform.m_Parent == null).ToArray()) DestroyNow(g);
             s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_PendingDestroy.Clear(); s_Deferred.Clear();
             Exceptions.Clear(); Input.Clear();
             Loading = false; CreatingAssets = false; s_PendingScene = null; s_FixedAccumulator = 0;

@@ -159,8 +159,9 @@ namespace _WildCity.Enemies
 		public void OnDisable()
 		{
 			_enabled = false;
-			// Tiles are released only after level generation has finished.
-			if (Singleton<MapManager>.Instance.LevelGenerationDone)
+			// Tiles are released only after level generation has finished, and not once the map is
+			// gone with its scene.
+			if (Singleton<MapManager>.Instance != null && Singleton<MapManager>.Instance.LevelGenerationDone)
 			{
 				MiveRix.Singleton<MapManager>.Instance.CollisionManualLeave(_collisionObject, _lastPosition);
 

@@ -44,7 +44,7 @@ namespace _WildCity.Enemies
 
         public override void SetStartDirection(float dir, Vector3 offset = default(Vector3))
         {
-            base.SetStartDirection(dir);
+            base.SetStartDirection(dir, offset);
             // Keeps the initial axis so StartMoving can flip it relative to the original rather
             // than the current direction.
             _distanceAxisOriginal = _distanceAxis;
@@ -79,7 +79,8 @@ namespace _WildCity.Enemies
             _speed = newSpeed;
             // Keeps the current travel direction while changing magnitude; a paused crab stays at
             // zero.
-            SpeedMultiplier = newSpeed * Mathf.Sign(SpeedMultiplier);
+            if (SpeedMultiplier != 0)
+                SpeedMultiplier = newSpeed * Mathf.Sign(SpeedMultiplier);
             CheckAnimState();
         }
 

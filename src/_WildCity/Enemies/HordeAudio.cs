@@ -7,6 +7,7 @@ namespace _WildCity.Enemies
     {
         private AudioSource _audioSource;
         private float _volume;
+        private bool _fading;
 
         private void Awake()
         {
@@ -20,11 +21,15 @@ namespace _WildCity.Enemies
             // Restores the volume captured in Awake, because a despawn fades it to zero and the
             // pooled object may be reused.
             _audioSource.volume = _volume;
+            _fading = false;
         }
 
         public override void DestroyObject()
         {
-            // Despawning waits for a one-second fade-out of the audio.
+            // Despawning waits for a one-second fade-out of the audio, started once.
+            if (_fading)
+                return;
+            _fading = true;
             _audioSource
                 .DOFade(0, 1)
                 .OnComplete(

@@ -183,7 +183,7 @@ namespace _WildCity.Enemies
 				
 				// This folds the fractional coordinate onto its distance from the nearest edge.
 				// For example, 0.9 gives 0.1, which is within 0.1 of an offset of 0.
-				if (Mathf.Abs(Mathf.Abs(Mathf.Abs(difForCenter - 0.5f) - 0.5f) - offset) < 0.1f)
+				if (Mathf.Abs(Mathf.Abs(Mathf.Abs(difForCenter - 0.5f) - 0.5f) - offset) <= 0.1f)
 				{
 					_destroyed = true;
 				}
@@ -214,6 +214,7 @@ namespace _WildCity.Enemies
 			_destroyed = false;
 			_wasVisible = false;
 			_timeAlive = 0;
+			_stopOnNextTile = false;
 			if (_graphic != null)
 				_graphic.localPosition = Vector3.zero;
 		}
@@ -391,6 +392,7 @@ namespace _WildCity.Enemies
 			if (_startTimeOffset > 0)
 			{
 				_jumpTime -= _startTimeOffset;
+				_startTimeOffset = 0;
 			}
 			else
 			{
@@ -478,8 +480,7 @@ namespace _WildCity.Enemies
 
 			float dir = mX ? dirX : dirZ;
 
-			float difForCenter = mX ? transform.position.x % 1 : transform.position.z % 1;
-			difForCenter = Mathf.Abs(difForCenter);
+			float difForCenter = Mathf.Repeat(mX ? transform.position.x : transform.position.z, 1f);
 
 			if (dir < 0)
 			{

@@ -33,7 +33,6 @@ namespace _WildCity.Map
         public void AddElement(MapElement element, Point worldPosition, int logicalPosition,
             bool addStartDistanceFunction = true, bool addStopDistanceFunction = true)
         {
-            element.SetPositions(worldPosition, logicalPosition);
             MapElement bottom = GetElementAt(worldPosition);
             if (bottom == null)
             {
@@ -43,6 +42,8 @@ namespace _WildCity.Map
             {
                 bottom.TopMost.PutOnTop(element);
             }
+
+            element.SetPositions(worldPosition, logicalPosition);
 
             element.AddDistanceFunctionCalls(AddDistanceFunction, addStartDistanceFunction, addStopDistanceFunction);
         }

@@ -112,6 +112,7 @@ namespace _WildCity.Map
 			if (_blockerPrefabInstance.DestructionY.keys.Length < 2)
 			{
 				_blockerPrefabInstance.Unspawn();
+				_blockerPrefabInstance = null;
 				yield break;
 			}
 			var lastFrame = _blockerPrefabInstance.DestructionY.keys.Last();

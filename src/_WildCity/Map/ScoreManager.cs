@@ -1,5 +1,6 @@
 using MiveRix;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace _WildCity.Map
 {
@@ -9,6 +10,8 @@ namespace _WildCity.Map
     /// </summary>
     public class ScoreManager : Singleton<ScoreManager>
     {
+        [SerializeField] private Text _coinsText;
+
         public int Coins { get; private set; }
         public int Diamonds { get; private set; }
         public int MaxCoins { get; private set; }
@@ -29,6 +32,7 @@ namespace _WildCity.Map
         public void AddCoins(int amount)
         {
             Coins += amount;
+            _coinsText.text = Coins.ToString();
         }
 
         public void AddDiamonds(int amount)

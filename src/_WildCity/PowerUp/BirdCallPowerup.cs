@@ -128,7 +128,7 @@ namespace _WildCity.PowerUp
         public override float Progress
         {
             // 0 at the start and 1 at the target; _totalDistance of 0 gives a division by zero.
-            get { return 1 - Vector3.Distance(Player.Instance.transform.position, _targetPos) / _totalDistance; }
+            get { return 1 - Vector3.Distance(Vector3.Scale(Player.Instance.transform.position, new Vector3(1, 0, 1)), _targetPos) / _totalDistance; }
         }
 
         /// <summary>

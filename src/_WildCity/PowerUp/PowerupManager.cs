@@ -196,7 +196,9 @@ namespace _WildCity.PowerUp
             MapManager.Instance.GameplayLayout.AddElement(elem, pos, curveLevel, true, true);
             // The element already at that position is told the powerup entered it, so it can react
             // to the overlap.
-            oldElement.CollisionObjectEnter(elem);
+            if (oldElement != null) {
+                oldElement.CollisionObjectEnter(elem);
+            }
             if (!placeInstantly) {
                 elem.FlyIn();
             }
@@ -329,7 +331,7 @@ namespace _WildCity.PowerUp
 
                     int amount = GetPowerupAmount();
                     // Nothing is queued when no powerup should be placed or no type is placeable.
-                    if (amount == 0 || placeablePowerups.Count == 0) {
+                    if (amount <= 0 || placeablePowerups.Count == 0) {
                         return;
                     }
 
@@ -367,10 +369,10 @@ namespace _WildCity.PowerUp
             private IList<PowerupType> FilterPlaceablePowerups(List<PowerupType> unlockedPowerupTypes) {
                 List<PowerupType> placeable = new List<PowerupType>();
                 foreach (PowerupType powerupType in unlockedPowerupTypes) {
+                    // Types without follow-up sections are not planned: RegisterPowerupSpawn never
+                    // registers them.
                     var type = PowerupManager.GetPowerupFromEnum(powerupType);
-                    if (type.SectionsAfterPowerup.Count == 0) {
-                        placeable.Add(powerupType);
-                    } else if (SectionAtlas.HasAnySection(type.SectionsAfterPowerup)) {
+                    if (SectionAtlas.HasAnySection(type.SectionsAfterPowerup)) {
                         placeable.Add(powerupType);
                     }
                 }
@@ -400,7 +402,7 @@ namespace _WildCity.PowerUp
 	            // One slot is left to the tutorial powerup, which SpawnPowerups places separately;
 	            // SpawnedPowerupAmount still counts it.
 	            if (Singleton<TutorialManager>.Instance.PowerupTutorialActive.HasValue) {
-		            TutorialPowerup = TutorialPowerup;
+		            TutorialPowerup = Singleton<TutorialManager>.Instance.PowerupTutorialActive;
                     amount -= 1;
 	            }
 	            return amount;

@@ -35,7 +35,7 @@ namespace _WildCity.Procedual
         {
             var c = SectionMap.ContinuousParameters;
             // A powerup is due when its position lies before the end of this section.
-            if (c.NextPowerupLogicalPosition <= LogicalStartPosition + Length)
+            if (c.NextPowerupLogicalPosition < LogicalStartPosition + Length)
             {
                 var position = c.NextPowerupLogicalPosition - LogicalStartPosition;
                 Point? point = new Point?();

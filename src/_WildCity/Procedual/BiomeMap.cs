@@ -50,9 +50,9 @@ namespace _WildCity.Procedual
         /// </summary>
         public int GetDistanceToClosestBiomeSwitch(int logicalPosition)
         {
-            // With no zones this returns int.MaxValue.
+            // With one zone this returns int.MaxValue; the first zone's start is no switch.
             int distance = int.MaxValue;
-            for (int i = 0; i < _biomes.Length; i++)
+            for (int i = 1; i < _biomes.Length; i++)
             {
                 var castDistance = Mathf.Abs(_biomes[i].StartPosition - logicalPosition);
                 distance = Mathf.Min(distance, castDistance);

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using _WildCity.Map;
 using _WildCity.PowerUp;
 using _WildCity.Procedual.GraphicsSections;
@@ -81,6 +82,8 @@ namespace _WildCity.Procedual
             }
 
             yield return SectionMapGenerator.Create(sectionMap, parameters);
+            Debug.Log("Level " + parameters.LevelNumber + " seed " + parameters.Seed + ": " + string.Join(", ",
+                sectionMap.Sections.Select(s => s.GetType().Name + "@" + s.LogicalStartPosition + "+" + s.Length).ToArray()));
 
             GenericGraphicsLayout genericGraphicsLayout = new GenericGraphicsLayout();
             SpecialVisuals.Initialize(genericGraphicsLayout);

@@ -52,7 +52,7 @@ namespace _WildCity.Procedual
             map.AddSection(startSection);
             if (powerupTutorialSection != null)
             {
-                map.AddSection(powerupTutorialSection);
+                map.AddSection(Object.Instantiate(powerupTutorialSection));
                 // An empty blocker fill always follows the tutorial section, before any generated
                 // content.
                 var blockerFillSection = Object.Instantiate(SectionAtlas.GetCodeSectionByType<BlockerFillSection>())
@@ -91,7 +91,7 @@ namespace _WildCity.Procedual
                 map.AddSection(section);
                 AddRequiredSection(section.RequiredSectionAfterType, map);
                 SpawnQueuedSections(map);
-                SpawnBlockerFillSection(map, section, true);
+                SpawnBlockerFillSection(map, section, false);
                 // Chill sections are only considered when no curve was added in this step.
                 if (!CurveManager.CheckCurve(parameters, map))
                 {
@@ -194,8 +194,6 @@ namespace _WildCity.Procedual
 
         private static void SpawnBlockerFillSection(SectionMap map, Section section, bool isBefore)
         {
-            // This is only ever called with isBefore true, so the required-after check never
-            // applies.
             var requiresFillSection = isBefore ? section.RequiresBlockerFillBefore : section.RequiresBlockerFillAfter;
             if (isBefore && section.RequiredSectionBeforeType != null)
             {

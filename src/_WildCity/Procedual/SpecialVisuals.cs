@@ -44,9 +44,7 @@ namespace _WildCity.Procedual
         {
             for (int i = 0; i < length; i++)
             {
-                // Compared with position.Y, not position.Y + i, so rows after the first see the
-                // value set during this call.
-                bool followsLastStreet = lastYPosition == position.Y - 1;
+                bool followsLastStreet = lastYPosition == position.Y + i - 1;
 
                 for (int x = Section.SurroundingWidth.min; x <= Section.SurroundingWidth.max; x++)
                 {
@@ -59,9 +57,8 @@ namespace _WildCity.Procedual
                 }
 
                 sectionPlacement.AddGraphicsElement(new Point(Section.SurroundingWidth.min, i + position.Y), ScriptableSingleton<StreetGraphicsManager>.Instance.CarTrailsMesh.GetMesh(20), Direction.D180);
-                // Marks the same start row on every loop pass.
-                sectionPlacement.MarkHorizontalStreetPosition(position.Y);
-                lastYPosition = position.Y;
+                sectionPlacement.MarkHorizontalStreetPosition(position.Y + i);
+                lastYPosition = position.Y + i;
                 SectionMapGenerator.RegisterHorizontalLane(position.Y + i + sectionPlacement.SectionStartPosition, true);
             }
 

@@ -238,9 +238,9 @@ namespace _WildCity.Procedual {
     /// streets narrower than MaxSegmentLength.
     /// </summary>
     private void PlaceCenterStripes(GenericGraphicsLayout layout, SectionMap map, int startPosition) {
-      int position = startPosition;
+      int position = startPosition - 1;
 
-      while (position < _logicalEndPosition) {
+      while (position < _logicalEndPosition - 1) {
         position++;
         if (map.HorizontalStreetLanes.Contains(position)) {
           continue;

@@ -1,4 +1,4 @@
-// Stand-in for UTNotifications (local notifications): scheduled notifications are kept in a list and logged, none is shown.
+// Stand-in for UTNotifications (local notifications): off until the game enables them; scheduled notifications are kept in a list and logged, none is shown.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,6 +15,7 @@ namespace UTNotifications
 
     public class Manager
     {
+        const string EnabledKey = "UTNotifications.Enabled";
         static Manager _instance;
 
         readonly List<ScheduledNotification> _scheduled = new List<ScheduledNotification>();
@@ -41,9 +42,17 @@ namespace UTNotifications
             Debug.Log("UTNotifications initialized");
         }
 
+        /// <summary>
+        /// Off until the game enables them (the device's permission); kept in PlayerPrefs.
+        /// </summary>
         public bool NotificationsEnabled()
         {
-            return true;
+            return PlayerPrefs.GetInt(EnabledKey, 0) == 1;
+        }
+
+        public void SetNotificationsEnabled(bool enabled)
+        {
+            PlayerPrefs.SetInt(EnabledKey, enabled ? 1 : 0);
         }
 
         /// <summary>

@@ -290,6 +290,7 @@ namespace Galbezo.Social.Facebook
                         // .jpg cache path.
                         byte[] bytes = AvatarImageTexture.EncodeToJPG();
                         string LocalFilePath = FacebookUtils.GetAvatarImagePath(Entry.ID);
+                        Directory.CreateDirectory(FacebookUtils.GetLeaderboardAvatarDirectory());
 
                         File.Delete(LocalFilePath);                                                // remove cached image if available. Reacreate in any case
                         File.WriteAllBytes(FacebookUtils.GetAvatarImagePath(Entry.ID), bytes);

@@ -135,13 +135,16 @@ namespace _WildCity.Enemies.Spawn
             _spawnTimeRemaining -= Time.deltaTime;
             if (_spawnTimeRemaining <= 0)
             {
-                MovingEnemyBase spawnedEnemy = CheckSpawn(out _spawnTimeRemaining);
+                float timeTilNextSpawn;
+                MovingEnemyBase spawnedEnemy = CheckSpawn(out timeTilNextSpawn);
+                _spawnTimeRemaining = timeTilNextSpawn;
             }
         }
 
         /// <summary>
         /// Spawns repeatedly and advances every enemy spawned so far by one spacing interval. It
-        /// stops once the first enemy would reach its despawn point within the next interval.
+        /// stops once the first enemy would reach its despawn point within the next interval, or
+        /// once a single run has ended.
         /// </summary>
         private void DoPrespawn()
         {
@@ -160,10 +163,8 @@ namespace _WildCity.Enemies.Spawn
                 {
                     spawnedEnemyBase.SimulateTime(timeTilNextSpawn);
                 }
-                
-                OnSpawned(spawnedEnemy);
 
-                if (spawnedEnemies[0].TimeToDespawnPoint <= timeTilNextSpawn) break;
+                if (!_active || spawnedEnemies[0].TimeToDespawnPoint <= timeTilNextSpawn) break;
             }
         }
 

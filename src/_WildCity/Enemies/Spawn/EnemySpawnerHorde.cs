@@ -45,7 +45,7 @@ namespace _WildCity.Enemies.Spawn
             // The prespawn point sits half the lane count from the spawn point. For example, 4
             // lanes on a horizontal section give (2, 0, 0).
             float laneOfSet = _lanes / 2f;
-            Vector3 laneOffset = new Vector3(laneOfSet, 0,0);
+            Vector3 laneOffset = Vector3.zero;
             if (_sectionDirection == SectionDirection.Right)
             {
                 laneOffset.x = laneOfSet;

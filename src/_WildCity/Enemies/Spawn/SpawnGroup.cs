@@ -23,7 +23,7 @@ namespace _WildCity.Enemies.Spawn
                 SpawnProbabilityHolder spawnProbability = _possibleEnemies[i];
                 // Both loops must skip the same entries, or the sum and the walk disagree. The
                 // previous prefab is skipped only when more than one entry exists.
-                if (spawnProbability.NoDoubleSpawn && _possibleEnemies.Length > 1 && spawnProbability.EnemyPrefab.gameObject == lastItem) continue;
+                if (spawnProbability.NoDoubleSpawn && _possibleEnemies.Length > 1 && spawnProbability.EnemyPrefab != null && spawnProbability.EnemyPrefab.gameObject == lastItem) continue;
 
                 probabilitySum += spawnProbability.Probability;
             }
@@ -38,7 +38,7 @@ namespace _WildCity.Enemies.Spawn
             for (int i = 0; i < _possibleEnemies.Length; i++)
             {
                 SpawnProbabilityHolder spawnProbability = _possibleEnemies[i];
-                if (spawnProbability.NoDoubleSpawn && _possibleEnemies.Length > 1 && spawnProbability.EnemyPrefab.gameObject == lastItem) continue;
+                if (spawnProbability.NoDoubleSpawn && _possibleEnemies.Length > 1 && spawnProbability.EnemyPrefab != null && spawnProbability.EnemyPrefab.gameObject == lastItem) continue;
 
                 runningSum += spawnProbability.Probability;
                 if (randomNumber <= runningSum)

@@ -19,6 +19,7 @@ namespace _WildCity.Procedual.Sections
 
         private Gameplay.GMBlockers _blockers;
         private int _length = 1;
+        private int _width;
 
         public override int Length
         {
@@ -32,6 +33,12 @@ namespace _WildCity.Procedual.Sections
         public void Setup(int length, int width)
         {
             _length = length;
+            _width = width;
+        }
+
+        public override int CustomStreetWidth
+        {
+            get { return _width; }
         }
 
         public void SetEmpty()

@@ -137,7 +137,7 @@ namespace _WildCity.Procedual.Sections
             // player can start in any lane.
             for (int l = -_streetWidth / 2; l < _streetWidth / 2; l++)
             {
-                AddGameplayElement(new Point(l, -1 + LogicalStartPosition ), new MapElementWalkable(), true, true);
+                AddGameplayElement(new Point(l, -1), new MapElementWalkable(), true, true);
             }
 
             // Only on level number 0 is a fixed blocker placed one lane left of center in the

@@ -80,9 +80,10 @@ namespace _WildCity.Procedual.Sections.Gameplay
 
                 Point spawnPoint = new Point();
                 // With width 6, leftPos X is -3 and rightPos X is 2, the two edge lanes where the
-                // monkeys stand.
-                Point leftPos = new Point(-layoutWidth / 2, 0);
-                Point rightPos = new Point(layoutWidth / 2 - 1, 0);
+                // monkeys stand, on a random row of the section.
+                int row = UnityEngine.Random.Range(0, sectionPlacement.Length);
+                Point leftPos = new Point(-layoutWidth / 2, row);
+                Point rightPos = new Point(layoutWidth / 2 - 1, row);
                 SpawnFrom spawnFrom = RandomE.Chance(0.5f) ? SpawnFrom.Right : SpawnFrom.Left;
                 float rotation = 0;
 
@@ -151,8 +152,8 @@ namespace _WildCity.Procedual.Sections.Gameplay
                 }
 
                 // In park biomes the section's first row is also marked as a horizontal lane and
-                // gets side ground on both sides, even when no roller was placed.
-                if (sectionPlacement.CurrentCurve.Biome.BiomeType == GraphicsSections.BiomeType.Park)
+                // gets side ground on both sides once, even when no roller was placed.
+                if (i == 0 && sectionPlacement.CurrentCurve.Biome.BiomeType == GraphicsSections.BiomeType.Park)
                 {
                     int logicPos = sectionPlacement.SectionStartPosition;
                     SectionMapGenerator.RegisterHorizontalLane(logicPos, false);
@@ -169,8 +170,6 @@ namespace _WildCity.Procedual.Sections.Gameplay
         {
             Aperoller aperoller = (Aperoller) movingEnemyBase;
 
-            // Add throws if the same roller is spawned twice while still in the dictionary;
-            // entries are never removed.
             _apeHolders.Add(aperoller, new ApeHolder(spawnFrom, apeLeft, apeRight));
             aperoller.PointReached += AperollerOnPointReached;
             aperoller.StartMovement += AperollerOnStartMovement;
@@ -185,6 +184,7 @@ namespace _WildCity.Procedual.Sections.Gameplay
             aperoller.PointReached -= AperollerOnPointReached;
             aperoller.StartMovement -= AperollerOnStartMovement;
             aperoller.Deactivated -= AperollerOnDeactivated;
+            _apeHolders.Remove(aperoller);
         }
 
         private void AperollerOnStartMovement(Aperoller aperoller, bool fromStart)

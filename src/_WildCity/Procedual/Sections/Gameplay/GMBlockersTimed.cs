@@ -15,6 +15,7 @@ namespace _WildCity.Procedual.Sections.Gameplay
     [Serializable]
     public class GMBlockersTimed : GameplayModule<GMBlockersTimed.ParametersBlockersTimes>
     {
+        [Serializable]
         public class ParametersBlockersTimes : Parameters
         {
             [AdvancedInspector.RangeValue(0f, 20f)]

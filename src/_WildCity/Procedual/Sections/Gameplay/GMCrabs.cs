@@ -108,7 +108,7 @@ namespace _WildCity.Procedual.Sections.Gameplay
 					sectionPlacement.AddGameplayElement(p, spawner, true, true);
 
 					sectionPlacement.AddGraphicsElement(p, _trailMesh.GetMesh(amount+1),
-						rot.Nearly(0f,0.001f)?Direction.Left:Direction.Right);
+						rot.Nearly(0f,0.001f)?Direction.D0:Direction.D180);
 
                     // Tiles past the patrol path across the street are blocked, except those on
                     // the free player path, so the player is never walled in.

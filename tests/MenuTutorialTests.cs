@@ -1,0 +1,132 @@
+using System;
+using System.Linq;
+using CloudOnce;
+using SIS;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using _WildCity.Data;
+using _WildCity.Map;
+using _WildCity.UI;
+using TT = TutorialManager.TutorialType;
+
+namespace Tests
+{
+    public class MenuTutorialTests : GameTest
+    {
+        /// <summary>A new start of the app: saved state read again, the statics a run leaves behind cleared.</summary>
+        static void Restart()
+        {
+            typeof(MapManager).GetProperty("LastPlayedLevel").SetValue(null, 0);
+            LevelSelectionMenu.WonLastLevel = false;
+            PlayerPrefs.Reload();
+            Runtime.Reset();
+            Type("scene menu");
+            Type("wait 1");
+        }
+
+        static bool Shown(string path)
+        {
+            return GameObject.Find(path) != null;
+        }
+
+        static string HandOn(string hand = "Hand")
+        {
+            var go = GameObject.Find(hand);
+            return go == null ? null : go.transform.parent.name;
+        }
+
+        [Fact]
+        public void J14_MenuShowsWhatTheLevelReachedUnlocks_AndMarksItDoneOnce()
+        {
+            Restart();
+            Assert.False(Shown("Canvas/Tabs/Play/Slotmachine"));
+            Assert.False(Shown("Canvas/Tabs/Play/Boxes/Free"));
+            Assert.False(Shown("Canvas/Tabs/Play/Boxes/Diamond"));
+            Assert.False(TutorialManager.Instance.ShopBoxesEnabled);
+
+            CloudVariables.LevelReached = 7;
+            Restart();
+            Assert.True(Shown("Canvas/Tabs/Play/Slotmachine"));
+            Assert.False(Shown("Canvas/Tabs/Play/Boxes/Free"));
+            Type("click ShopTab");
+            Assert.True(GameObject.Find("Canvas/Tabs/Shop/Items/Boxes").GetComponent<CanvasGroup>().interactable);
+
+            CloudVariables.LevelReached = 8;
+            Restart();
+            Assert.True(Shown("Canvas/Tabs/Play/Boxes/Free"));
+            Assert.True(TutorialManager.Instance.IsDone(TT.SlotmachineUnlock));
+            var done = CloudVariables.TutorialsDone;
+            Restart();
+            Assert.Equal(done, CloudVariables.TutorialsDone);
+        }
+
+        [Fact]
+        public void IntroShowsOnFirstOpeningOnly_AndIsKeptOnceProgressExists()
+        {
+            const string intro = "Compare your score with your friends on the leaderboard.";
+            Func<string> popup = () => Shown("Canvas/Popups/Window") ? GameObject.Find("Canvas/Popups/Window/Text").GetComponent<Text>().text : null;
+            // Before any level is reached nothing is saved, so the intro comes again after a restart.
+            Restart();
+            Type("click LeaderboardTab");
+            Type("wait 1");
+            Assert.Equal(intro, popup());
+            Restart();
+            Type("click LeaderboardTab");
+            Type("wait 1");
+            Assert.Equal(intro, popup());
+
+            CloudVariables.LevelReached = 0;
+            Restart();
+            Type("click LeaderboardTab");
+            Type("wait 1");
+            Type("click OkButton");
+            Type("click PlayTab");
+            Type("click LeaderboardTab");
+            Type("wait 1");
+            Assert.NotEqual(intro, popup());
+            Restart();
+            Type("click LeaderboardTab");
+            Type("wait 1");
+            Assert.NotEqual(intro, popup());
+        }
+
+        [Fact]
+        public void AnimalsUnlockHandIgnoresOtherClicks_AndMovesOnWithThePointedOne()
+        {
+            CloudVariables.LevelReached = 3;
+            Restart();
+            PlayerInventory.AddAnimal(AnimalType.Elephant, 1, true);
+            TutorialManager.Instance.SetDone(TT.AnimalsUnlockStarted);
+            Type("wait 1");
+            Assert.Equal("CollectionTab", HandOn("HandBottom"));
+
+            Assert.StartsWith("click ignored", Type("click ShopTab"));
+            Assert.StartsWith("clicked", Type("click CollectionTab"));
+            Type("wait 1");
+            Assert.Equal("Elephant", HandOn());
+            Assert.StartsWith("click ignored", Type("click Tiger"));
+            Assert.StartsWith("clicked", Type("click Elephant"));
+            Type("wait 1");
+            Assert.True(TutorialManager.Instance.IsDone(TT.AnimalsUnlockComplete));
+            Assert.Equal("Run", HandOn());
+        }
+
+        [Fact]
+        public void UpgradeTutorialStartsOnceWhenUnlocksAreMarkedInTheSameCheck()
+        {
+            CloudVariables.LevelReached = 9;
+            Restart();
+            PlayerInventory.AddAnimal(AnimalType.Tiger, 4, true);
+            DBManager.SetFunds("coins", 1000);
+            CloudVariables.TutorialsDone = string.Empty;
+            Restart();
+            Type("click CollectionTab");
+            Type("wait 1");
+            Type("click Tiger");
+            Type("wait 1");
+            Assert.Empty(Runtime.Exceptions.OfType<ArgumentException>());
+            Assert.Equal("LevelUp", HandOn());
+        }
+    }
+}
