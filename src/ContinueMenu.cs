@@ -106,7 +106,8 @@ public class ContinueMenu : _WildCity.Menu.MenuBase<ContinueMenu>
 
     private void OnCloseClick()
     {
-        _closeClicked = true;
+        // Within Cancel's tap guard the close tap is ignored like a skip tap.
+        _closeClicked = Time.unscaledTime >= _showTime + 1.0f;
     }
 
     private void BuyLifesCoins()
@@ -176,10 +177,8 @@ public class ContinueMenu : _WildCity.Menu.MenuBase<ContinueMenu>
             ResultsMenu.Instance.Show(false, coinCount, diamondCount, true);
             return;
         }
-        // The coroutine runs on MapManager. _showTime is the reference point for Cancel's
-        // one-second tap guard.
-        MapManager.Instance.StartCoroutine(DoContinueScreen(false));
-        _showTime = Time.unscaledTime;
+        // The coroutine runs on this menu, which stays active, so Cancel's StopAllCoroutines ends it.
+        StartCoroutine(DoContinueScreen(false));
     }
 
     private void Continue()
@@ -279,6 +278,8 @@ public class ContinueMenu : _WildCity.Menu.MenuBase<ContinueMenu>
         
         Time.timeScale = 0f;    
         ChangeCanvasState(true);
+        // The reference point for Cancel's one-second tap guard: the moment the screen shows.
+        _showTime = Time.unscaledTime;
         _animator.SetTrigger("show");
 
         _continuePanel.SetActive(true);
@@ -286,7 +287,7 @@ public class ContinueMenu : _WildCity.Menu.MenuBase<ContinueMenu>
         _useMoneyPanel.SetActive(false);
         float time = 0;
 
-        float fillAmount = Player.Instance.LogicalPosition / MapManager.Instance.LevelLength;
+        float fillAmount = (float) Player.Instance.LogicalPosition / MapManager.Instance.LevelLength;
         _distanceBar.fillAmount =  fillAmount;
  
         float playerPos = _distanceBarParent.preferredWidth * fillAmount;
@@ -297,7 +298,7 @@ public class ContinueMenu : _WildCity.Menu.MenuBase<ContinueMenu>
  
         // The chest marker shows where the next distance box is. It is hidden when that box lies
         // past the end of the level.
-        float factor = (Player.Instance.LogicalPosition + distance) / MapManager.Instance.LevelLength;
+        float factor = (float) (Player.Instance.LogicalPosition + distance) / MapManager.Instance.LevelLength;
         if (factor <= 1f)
         {
             _distanceBarChest.gameObject.SetActive(true);

@@ -60,8 +60,13 @@ public class ResultsMenu : _WildCity.Menu.MenuBase<ResultsMenu>
 
     private void BackToMenu()
     {
-        // The continue screen may have left the game paused.
+        // The continue screen may have left the game paused. The overlay opens again once the menu
+        // is loaded, as after the run button.
         Time.timeScale = 1;
-        Singleton<LoadingManager>.Instance.Show(() => SceneManager.LoadScene("menu"));
+        Singleton<LoadingManager>.Instance.Show(() =>
+        {
+            SceneManager.LoadScene("menu");
+            Singleton<LoadingManager>.Instance.Hide();
+        });
     }
 }

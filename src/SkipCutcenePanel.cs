@@ -35,9 +35,9 @@ using _WildCity.Map;
 			_canvasGroup = this.GetComponent<CanvasGroup>();
 			_canvasGroup.alpha = 0;
 
-			// Hidden after 0.1 s, giving the skip panel's Singleton setup time to run before the
-			// object is disabled.
-			this.DelayExec(0.1f, () => gameObject.SetActive(false));
+			// Hidden at once: the Singleton registered in Awake, and a later hide would undo the
+			// intro showing the panel.
+			gameObject.SetActive(false);
 		}
 
 		#region MonoBehaviour 
@@ -64,6 +64,8 @@ using _WildCity.Map;
 					}
 					break;
 				case State.FadedIn:
+					if (Input.touchCount > 0 || Input.GetMouseButton(0))
+						_touchTime = 1f;
 					_touchTime -= Time.deltaTime;
 					if (_touchTime <= 0)
 					{

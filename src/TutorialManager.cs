@@ -515,9 +515,12 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 
 	void Start()
 	{
-		if (_mode == TutorialManagerMode.Ingame && MapManager.Instance.Parameters.LevelNumber == 0)
+		// The level number MapManager builds from; its Parameters are only set in its own Start.
+		if (_mode == TutorialManagerMode.Ingame && LevelSelectionMenu.LevelNumber == 0)
 		{
 			StartCoroutine(DoZooEscapeTutorial());
+			// The intro plays once the level and the player stand.
+			this.DelayUntil(() => MapManager.Instance.LevelGenerationDone, CutsceneManager.Instance.PlayIntro);
 		}
 	}
 
@@ -1185,7 +1188,9 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 		// Stored as Base64 of the JSON form of TutorialSettings; Load reverses the same two steps.
 		CloudVariables.TutorialsDone = CloudOnceUtils.ToBase64String(JsonUtility.ToJson(_settings));
 		CloudVariables.AccountValue += 1;
-		CloudManager.Instance.Save();
+		// The game scene has no CloudManager; the value stays in CloudVariables, as in PlayerInventory.Save.
+		if (CloudManager.Instance != null)
+			CloudManager.Instance.Save();
 	}
 
 	bool IsMenu()
@@ -1367,9 +1372,10 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 	public static IEnumerator DoZooEscapeTutorial()
 	{
 		yield return new WaitForSeconds(1f);
+		// Marked without a new progress check, which would start the tap tutorial during the intro.
 		if (!TutorialManager.Instance.IsDone(TutorialType.Swipe))
 		{
-			TutorialManager.Instance.SetDone(TutorialType.Swipe);
+			TutorialManager.Instance.SetDone(TutorialType.Swipe, false);
 		}
 
 		// Waits until the player is within 4.9 units of the level end, then stops the run at the

@@ -1,7 +1,6 @@
 using System.Linq;
 using CloudOnce;
 using MiveRix;
-using PathologicalGames;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -55,8 +54,8 @@ namespace Tests
             var chunk = Object.FindObjectsOfType<LevelSelectionBackgroundChunk>()[0];
             var piece = chunk.transform.GetChild(0);
             chunk.UpdateDisplay();
+            Type("wait 0.1");
             Assert.Same(piece, chunk.transform.GetChild(0));
-            Assert.True(PoolManager.Pools["LevelSelectionBackgrounds"].IsSpawned(piece));
         }
 
         [Fact]

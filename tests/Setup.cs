@@ -15,6 +15,9 @@ namespace Tests
             Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Path.Combine(Path.GetTempPath(), "unity-host-tests-" + Guid.NewGuid().ToString("N")));
             PlayerPrefs.Reload();
             Runtime.Reset();
+            // A new run of the app starts with the game's statics fresh.
+            PlayerInventory.ClearEvents();
+            typeof(PlayerInventory).GetProperty("HasLoaded").SetValue(null, false);
             Runtime.SceneBuilder = Host.Scenes.Build;
         }
 

@@ -35,6 +35,7 @@ namespace _WildCity.Map
             // cutscene runs; the finish handler reverses both.
             Singleton<Player>.Instance.IsDead = true;
             Singleton<CameraController>.Instance.DisableCam();
+            Singleton<SkipCutcenePanel>.Instance.gameObject.SetActive(true);
 
             _introSceneInstance = Instantiate(_introScenePrefab);
             _cutscene = _introSceneInstance.GetComponentInChildren<Cutscene>();
@@ -70,10 +71,10 @@ namespace _WildCity.Map
             if (_cutscene)
             {
                 // Muted during the skip so skipped audio is not heard; volume returns on the next
-                // frame.
+                // frame, run by the player since the finished intro is inactive.
                 AudioListener.volume = 0;
                 _cutscene.Skip();
-                _cutscene.DelayExec(0, () => AudioListener.volume = 1);
+                Singleton<Player>.Instance.DelayExec(0, () => AudioListener.volume = 1);
             }
         }
 

@@ -36,13 +36,22 @@ namespace _WildCity.Map
         public bool PlayerHasMoved { get; private set; }
 
         /// <summary>
-        /// Builds the level picked in the menu: the same level number always gives the same level.
+        /// The level picked in the menu, known to every Start of the scene.
         /// </summary>
-        private IEnumerator Start()
+        protected override void Awake()
         {
+            base.Awake();
             int levelNumber = LevelSelectionMenu.LevelNumber;
             LastPlayedLevel = levelNumber;
             Parameters = new ProcedualLevelParameters(levelNumber, levelNumber, levelNumber > 0);
+        }
+
+        /// <summary>
+        /// Builds the level: the same level number always gives the same level.
+        /// </summary>
+        private IEnumerator Start()
+        {
+            int levelNumber = Parameters.LevelNumber;
             DifficultyManager.SetLevel(levelNumber);
             LevelLength = DifficultyManager.LevelLength;
             SectionMap = new SectionMap();

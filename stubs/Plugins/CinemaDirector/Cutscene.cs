@@ -1,4 +1,4 @@
-// Stand-in for CinemaDirector: Cutscene plays for its duration over game time and raises CutsceneFinished; Skip jumps to its end.
+// Stand-in for CinemaDirector: Cutscene plays for its duration over game time and raises CutsceneFinished; Skip ends it at once.
 using System;
 using UnityEngine;
 
@@ -14,7 +14,6 @@ namespace CinemaDirector
 
         private float _runningTime;
         private bool _playing;
-        private int _skipFrame = -1;
 
         public event CutsceneHandler CutsceneFinished;
 
@@ -30,27 +29,36 @@ namespace CinemaDirector
             _playing = true;
         }
 
-        // Jumps to the end; the cutscene finishes on its next frame.
+        // Jumps to the end and finishes there.
         public void Skip()
         {
+            if (!_playing)
+            {
+                return;
+            }
             _runningTime = _duration;
-            _skipFrame = Time.frameCount;
+            Finish();
         }
 
         private void LateUpdate()
         {
-            if (!_playing || Time.frameCount == _skipFrame)
+            if (!_playing)
             {
                 return;
             }
             _runningTime += Time.deltaTime;
             if (_runningTime >= _duration)
             {
-                _playing = false;
-                if (CutsceneFinished != null)
-                {
-                    CutsceneFinished(this, new CutsceneEventArgs());
-                }
+                Finish();
+            }
+        }
+
+        private void Finish()
+        {
+            _playing = false;
+            if (CutsceneFinished != null)
+            {
+                CutsceneFinished(this, new CutsceneEventArgs());
             }
         }
     }
