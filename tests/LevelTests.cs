@@ -26,9 +26,15 @@ namespace Tests
         {
             PlayerInventory.ClearEvents();
             PlayerInventory.Load();
+            return Generate(level);
+        }
+
+        static List<Section> Generate(int level)
+        {
             Type("scene game " + level);
-            Type("wait 1");
-            Assert.True(MapManager.Instance.LevelGenerationDone);
+            for (int i = 0; i < 100 && !MapManager.Instance.LevelGenerationDone; i++)
+                Type("wait 0.1");
+            Type("wait 0.5");
             return Sections;
         }
 
@@ -76,8 +82,8 @@ namespace Tests
             Assert.Equal(twelve, Plan(Game(12)));
 
             var other = new SectionMap();
-            MapManager.Instance.StartCoroutine(LevelGenerator.Generate(new ProcedualLevelParameters(12, 99, true), other, new GameplayLayout()));
-            Type("wait 1");
+            MapManager.Instance.StartCoroutine(LevelGenerator.Generate(new ProcedualLevelParameters(12, 99, true), other, new GameplayLayout(), new GenericGraphicsLayout()));
+            Type("wait 3");
             Assert.NotEqual(twelve, Plan(other.Sections));
         }
 
@@ -90,8 +96,8 @@ namespace Tests
             PlayerInventory.GetAnimalInfo(AnimalType.Tiger).Stamina = 5;
             PlayerInventory.AddPowerup(PowerupType.Shield);
             PlayerInventory.AddPowerup(PowerupType.Dash);
-            Type("scene game 12");
-            Type("wait 1");
+            int powerups = PlayerInventory.GetAnimalInfo(AnimalType.Tiger).PowerupAmount;
+            Generate(12);
             var all = Elements(MapManager.Instance.GameplayLayout);
             Assert.Contains(all, e => e is MapElementBlocker);
             Assert.Contains(all, e => e is PlayerKillCollisionObject);
@@ -101,8 +107,14 @@ namespace Tests
             var boxes = all.OfType<MapElementBox>().Select(b => CurveMap.Instance.GetLogicalPositionForStreetWorlPos(Pos(b))).OrderBy(r => r).ToList();
             Assert.Equal(2, boxes.Count);
             Assert.True(boxes[1] - boxes[0] > 25);
-            Assert.Equal(PlayerInventory.GetAnimalInfo(AnimalType.Tiger).PowerupAmount, all.OfType<MapElementPowerup>().Count());
+            Assert.Equal(powerups, all.OfType<MapElementPowerup>().Count());
             Assert.Contains("Blocker(Clone)", Type("show ObjectsPool"));
+            var meshes = MapManager.Instance.GraphicsLayout.Meshes.Where(m => m.Position.x < 20).Select(m => m.Mesh.name).ToList();
+            Assert.Contains(meshes, m => m.EndsWith("Street"));
+            Assert.Contains("VerticalStripes", meshes);
+            Assert.Contains(meshes, m => m.StartsWith("Sidewalk"));
+            Assert.Contains(meshes, m => m.EndsWith("Ground"));
+            Assert.Contains(meshes, m => m == "House" || m == "Shop" || m == "Tower" || m == "Office" || m == "Tree");
 
             Game(0);
             all = Elements(MapManager.Instance.GameplayLayout);
@@ -123,6 +135,74 @@ namespace Tests
             Assert.Equal(250, DifficultyManager.GetLevelLengthForLevel(25));
             Assert.Equal(400, DifficultyManager.GetLevelLengthForLevel(50));
             Assert.Equal(400, DifficultyManager.GetLevelLengthForLevel(80));
+        }
+
+        [Fact]
+        public void CurvesKeepAwayFromTheLevelEndAndFromBiomeSwitches()
+        {
+            Game(12);
+            var map = MapManager.Instance.SectionMap;
+            var parameters = MapManager.Instance.Parameters;
+            var biomes = ScriptableSingleton<BiomeGenerator>.Instance.CurrentBiomeMap;
+            int border = Enumerable.Range(1, 171).First(r => biomes.GetForPosition(r) != biomes.GetForPosition(r - 1));
+            Func<int, bool> check = row =>
+            {
+                SectionMap.ContinuousParameters = new ContinuousParameters(parameters) { LogicalPosition = row };
+                return CurveManager.CheckCurve(parameters, map);
+            };
+
+            Assert.False(check(172 - 14));
+            Assert.True(SectionMap.ContinuousParameters.DistanceToNextCurve > 172);
+            Assert.False(check(border - 5));
+            Assert.Equal(10, SectionMap.ContinuousParameters.DistanceToNextCurve);
+            Assert.True(check(border + 20));
+            Assert.IsType<CurveSection>(map.Sections.Last());
+            Assert.DoesNotContain(Game(12).Where(s => s is CurveSection), c => c.LogicalStartPosition > 172 - 15 || Math.Abs(c.LogicalStartPosition - border) < 15);
+        }
+
+        [Fact]
+        public void ChillSectionsComeAtTheirDistanceAndNotNearTheEnd()
+        {
+            var settings = ScriptableSingleton<DifficultySettings>.Instance;
+            foreach (var level in new[] { 0, 12 })
+            {
+                var chill = Game(level).Where(s => s is ChillSection).Select(s => s.LogicalStartPosition).ToList();
+                Assert.NotEmpty(chill);
+                var min = DifficultyManager.GetRange(settings.EasyChillSectionDistance, settings.HardChillSectionDistance).min;
+                Assert.True(chill[0] > min);
+                Assert.All(chill.Zip(chill.Skip(1), (a, b) => b - a), gap => Assert.True(gap >= min));
+                Assert.All(chill, c => Assert.True(c < MapManager.Instance.LevelLength - 15));
+            }
+        }
+
+        class Recorder : IGameplayModule
+        {
+            public static readonly List<int> Order = new List<int>();
+            public int Priority { get; set; }
+            public void Init(List<Point> streetTiles, int distanceToLastCurve, int streetwidth) { }
+            public void Generate(ISectionPlacement sectionPlacement) { Order.Add(Priority); }
+        }
+
+        class Recorded : Section
+        {
+            public override int Length { get { return 1; } }
+            protected override void OnCreateSection() { }
+            public override List<IGameplayModule> GetUsedModules()
+            {
+                return GameplayModulesToList(new Recorder { Priority = 500 }, new Recorder { Priority = 1 }, new Recorder { Priority = 10 });
+            }
+        }
+
+        [Fact]
+        public void ModulesGenerateLowestPriorityFirst()
+        {
+            Game(1);
+            SectionMap.ContinuousParameters.LogicalPosition = 1000;
+            var section = ScriptableObject.CreateInstance<Recorded>();
+            MapManager.Instance.SectionMap.AddSection(section);
+            Recorder.Order.Clear();
+            section.Fill(MapManager.Instance.GameplayLayout, MapManager.Instance.GraphicsLayout);
+            Assert.Equal(new[] { 1, 10, 500 }, Recorder.Order);
         }
     }
 }

@@ -11,8 +11,16 @@ using Xunit;
 
 namespace Tests
 {
-    public class PowerupTests : GameTest
+    public class PowerupTests : GameTest, IDisposable
     {
+        /// <summary>Slow motion's end sets the physics step from the game's base of 0.03; the stand-in
+        /// starts at 0.02, and the other tests count on it.</summary>
+        public new void Dispose()
+        {
+            Time.fixedDeltaTime = 0.02f;
+            base.Dispose();
+        }
+
         static PowerupManager Manager
         {
             get { return PowerupManager.Instance; }
@@ -26,6 +34,7 @@ namespace Tests
             CloudOnce.CloudVariables.TutorialsDone = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(
                 "{\"TutorialsDone\":[\"Tap\",\"Swipe\"],\"PowerupTutorialsShown\":[" + shown + "]}"));
             CloudOnce.CloudVariables.LevelReached = 3;
+            PlayerInventory.ClearEvents();
             PlayerInventory.Load();
             PlayerInventory.GetAnimalInfo(AnimalType.Tiger).Stamina = 5;
             foreach (var type in types)
@@ -130,19 +139,12 @@ namespace Tests
         public void SlowMotionSlowsTimeAndRestoresItAtTheEnd()
         {
             Game(1, PowerupType.SlowMotion);
-            try
-            {
-                Manager.LaunchPowerUp(PowerupType.SlowMotion);
-                Type("wait 2");
-                Assert.InRange(Time.timeScale, 0.29f, 0.31f);
-                Type("wait 13");
-                Assert.Null(Manager.ActivePowerup);
-                Assert.Equal(1f, Time.timeScale);
-            }
-            finally
-            {
-                Time.fixedDeltaTime = 0.02f;
-            }
+            Manager.LaunchPowerUp(PowerupType.SlowMotion);
+            Type("wait 2");
+            Assert.InRange(Time.timeScale, 0.29f, 0.31f);
+            Type("wait 13");
+            Assert.Null(Manager.ActivePowerup);
+            Assert.Equal(1f, Time.timeScale);
         }
 
         [Fact]

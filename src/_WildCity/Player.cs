@@ -310,9 +310,13 @@ namespace _WildCity
             MapManager.Instance.CollisionMove(this, from, pos);
         }
 
+        /// <summary>
+        /// The last row of the level's length wins; the end section always covers it, while the row
+        /// after it may lie beyond the map.
+        /// </summary>
         private void CheckLevelEnd()
         {
-            if (_levelFinished || LogicalPosition < MapManager.Instance.LevelLength)
+            if (_levelFinished || LogicalPosition < MapManager.Instance.LevelLength - 1)
                 return;
             _levelFinished = true;
             ResultsMenu.Instance.Show(true, ScoreManager.Instance.Coins, ScoreManager.Instance.Diamonds, true);

@@ -274,6 +274,8 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in SceneObjects().Where(x => x.transform.m_Parent == null).ToArray()) DestroyNow(g);
+            // What an OnDestroy made on the way (e.g. an auto-instance singleton) goes as well.
+            foreach (var g in SceneObjects()) { g.m_Destroyed = true; foreach (var c in g.m_Components) c.m_Destroyed = true; }
             s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_PendingDestroy.Clear(); s_Deferred.Clear();
             Exceptions.Clear(); Input.Clear();
             Loading = false; CreatingAssets = false; s_PendingScene = null; s_FixedAccumulator = 0;

@@ -32,6 +32,11 @@ namespace _WildCity.Map
             get { return CurveMap.Instance; }
         }
         public GameplayLayout GameplayLayout { get; private set; }
+
+        /// <summary>
+        /// The level's street and side graphics.
+        /// </summary>
+        public GenericGraphicsLayout GraphicsLayout { get; private set; }
         public bool LevelGenerationDone { get; private set; }
         public bool PlayerHasMoved { get; private set; }
 
@@ -56,8 +61,9 @@ namespace _WildCity.Map
             LevelLength = DifficultyManager.LevelLength;
             SectionMap = new SectionMap();
             GameplayLayout = new GameplayLayout();
+            GraphicsLayout = new GenericGraphicsLayout();
 
-            yield return StartCoroutine(LevelGenerator.Generate(Parameters, SectionMap, GameplayLayout));
+            yield return StartCoroutine(LevelGenerator.Generate(Parameters, SectionMap, GameplayLayout, GraphicsLayout));
             LevelGenerationDone = true;
         }
 

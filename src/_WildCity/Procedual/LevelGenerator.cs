@@ -56,7 +56,7 @@ namespace _WildCity.Procedual
         /// centre is the world origin.
         /// </summary>
         public static IEnumerator Generate(ProcedualLevelParameters parameters, SectionMap sectionMap,
-            GameplayLayout gameplayLayout)
+            GameplayLayout gameplayLayout, GenericGraphicsLayout genericGraphicsLayout)
         {
             Random.InitState(parameters.Seed);
             DifficultyManager.SetLevel(parameters.LevelNumber);
@@ -85,7 +85,6 @@ namespace _WildCity.Procedual
             Debug.Log("Level " + parameters.LevelNumber + " seed " + parameters.Seed + ": " + string.Join(", ",
                 sectionMap.Sections.Select(s => s.GetType().Name + "@" + s.LogicalStartPosition + "+" + s.Length).ToArray()));
 
-            GenericGraphicsLayout genericGraphicsLayout = new GenericGraphicsLayout();
             SpecialVisuals.Initialize(genericGraphicsLayout);
             ScriptableSingleton<StreetGraphicsManager>.Instance.Initialize();
             for (int i = 0; i < sectionMap.Sections.Count; i++)
@@ -101,9 +100,36 @@ namespace _WildCity.Procedual
             }
 
             ScriptableSingleton<StreetGraphicsManager>.Instance.PlaceGraphics(genericGraphicsLayout, sectionMap);
+            Section last = sectionMap.Sections[sectionMap.Sections.Count - 1];
+            PlaceSideGraphics(genericGraphicsLayout, last.LogicalStartPosition + last.Length);
+            Debug.Log("Level graphics: " + genericGraphicsLayout.Meshes.Count + " meshes");
             Random.InitState(parameters.Seed);
             Singleton<CoinSpawner>.Instance.SpawnCoins(gameplayLayout, sectionMap, DifficultyManager.LevelLength);
             Singleton<PowerupManager>.Instance.SpawnPowerups();
+        }
+
+        /// <summary>
+        /// Both sides of every curve's stretch get its biome's pieces, the side it turns to the inner
+        /// ones; before a turn the curve piece comes last.
+        /// </summary>
+        private static void PlaceSideGraphics(GenericGraphicsLayout layout, int levelEnd)
+        {
+            foreach (Curve curve in CurveMap.Instance.Curves)
+            {
+                Curve next = CurveMap.Instance.GetNextCurve(curve);
+                int end = next != null ? next.LogicalStartPosition : levelEnd;
+                foreach (bool inner in new[] {true, false})
+                {
+                    int position = curve.LogicalStartPosition;
+                    int nextPosition;
+                    foreach (GraphicsSection piece in curve.Biome.GetSections(end - position, position, next, inner,
+                        next != null && next.IsChangingDirection, out nextPosition))
+                    {
+                        EnviormentGraphicsPlacer.PlaceGraphics(piece, position, curve, inner, layout, !inner);
+                        position += piece.Length;
+                    }
+                }
+            }
         }
     }
 }

@@ -35,7 +35,9 @@ namespace DG.Tweening
                 {
                     tween.Kill();
                 }
-                tween.Goto(tween._position + (tween._isIndependentUpdate ? unscaledDeltaTime : deltaTime));
+                // A tween that throws is killed alone; the others go on.
+                try { tween.Goto(tween._position + (tween._isIndependentUpdate ? unscaledDeltaTime : deltaTime)); }
+                catch (System.Exception e) { Debug.LogException(e); tween.Kill(); }
             }
             _tweens.RemoveAll(t => !t._active);
         }

@@ -126,7 +126,9 @@ namespace _WildCity.Enemies.Spawn
             if (!_active)
                 return;
             _active = false;
-            SingletonAutoInstance<UnityUpdateHelper>.Instance.OnUpdate -= Update;
+            // The helper may already be gone with the scene; none is made just to unsubscribe.
+            if (Singleton<UnityUpdateHelper>.Instance != null)
+                Singleton<UnityUpdateHelper>.Instance.OnUpdate -= Update;
             if (MapManager.Instance != null)
                 MapManager.Instance.Destroyed -= Deactivate;
         }
