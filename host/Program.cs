@@ -92,7 +92,8 @@ namespace Host
 
         static GameObject FindControl(string name)
         {
-            var all = UnityEngine.Object.FindObjectsOfType<Selectable>().Select(s => s.gameObject).Distinct().ToList();
+            var all = UnityEngine.Object.FindObjectsOfType<Selectable>().Select(s => s.gameObject).Distinct()
+                .Where(g => g.GetComponentsInParent<Canvas>().All(c => c.enabled)).ToList();
             return all.FirstOrDefault(g => Path(g.transform) == name || Path(g.transform).EndsWith("/" + name))
                 ?? all.FirstOrDefault(g => g.name == name)
                 ?? all.FirstOrDefault(g => g.GetComponentsInChildren<Text>().Any(x => x.text == name));

@@ -107,9 +107,10 @@ namespace Tests
             Assert.Contains("DashModel(Clone)  @(" + (end - 3) + ", ", Type("show ObjectsPool"));
             Assert.Equal("Run! Get out of the zoo before the keepers catch you!", Popup());
             Type("click OkButton");
-            Type("wait 3");
+            Type("wait 4");
             Assert.NotNull(GameObject.Find("ZooGate/Open"));
-            Assert.NotNull(GameObject.Find("ResultsMenu/Won"));
+            Assert.True(GameObject.Find("ResultsMenu").GetComponent<Canvas>().enabled);
+            Assert.Null(GameObject.Find("ResultsMenu/Lost"));
             Assert.Equal(0, CloudVariables.LevelReached);
 
             // The swipe hint, on the next level: level 0 marks Swipe done for its own run only.

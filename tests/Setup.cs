@@ -16,6 +16,7 @@ namespace Tests
             PlayerPrefs.Reload();
             Runtime.Reset();
             // A new run of the app starts with the game's statics fresh.
+            typeof(PlayerInventory).TypeInitializer.Invoke(null, null);
             PlayerInventory.ClearEvents();
             typeof(PlayerInventory).GetProperty("HasLoaded").SetValue(null, false);
             Runtime.SceneBuilder = Host.Scenes.Build;
