@@ -107,6 +107,10 @@ namespace Tests
             Type("click Continue");
             Assert.Equal("+10", Text("ContinueMenu/Panel/UseCoins/Lifes"));
             Assert.Equal("9,000", Text("ContinueMenu/Panel/UseCoins/Cost"));
+            Type("wait 1");
+            Type("click UseCoins/Skip");
+            Type("click Menu");
+            Type("wait 5");
             Run(0, 0);
             cost.SetValue(ContinueMenu.Instance, 80);
             Die();
