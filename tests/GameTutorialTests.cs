@@ -120,6 +120,8 @@ namespace Tests
             MapManager.Instance.AddElement(new MapElementBlocker(_WildCity.Procedual.GraphicsSections.BiomeType.City, false), new Point(2, 0));
             Step("tap");
             Assert.NotNull(GameObject.Find("swipeTutorialPrefab(Clone)"));
+            Step("tap");
+            Assert.NotNull(GameObject.Find("swipeTutorialPrefab(Clone)"));
             Step("swipe right");
             Assert.Null(GameObject.Find("swipeTutorialPrefab(Clone)"));
             Assert.True(TutorialManager.Instance.IsDone(TT.Swipe));

@@ -205,7 +205,7 @@ namespace _WildCity
 
         /// <summary>
         /// One hop in the given direction. A move asked for during a hop follows when it lands. A
-        /// tile that cannot be entered gives a hop on the spot.
+        /// tile that cannot be entered gives a hop on the spot, which leaves the position as it is.
         /// </summary>
         private void Move(Vector3 direction)
         {
@@ -270,7 +270,8 @@ namespace _WildCity
         {
             _jumpProgress = Mathf.MoveTowards(_jumpProgress, 1, Time.deltaTime / _jumpTime);
             var pos = Vector3.Lerp(_jumpStart, _jumpEnd, _jumpProgress);
-            pos.y += 4 * _jumpHeight * _jumpProgress * (1 - _jumpProgress);
+            if (_jumpStart != _jumpEnd)
+                pos.y += 4 * _jumpHeight * _jumpProgress * (1 - _jumpProgress);
             transform.position = pos;
             UpdateMapPosition();
             if (_jumpProgress >= 1 && !IsDead)
