@@ -33,6 +33,7 @@ public class ResultsMenu : _WildCity.Menu.MenuBase<ResultsMenu>
         var level = MapManager.Instance.Parameters.LevelNumber;
         PlayerInventory.AddCoins(coins, false);
         PerDistanceBoxes.CheckRewardBox(level, Player.Instance.LogicalPosition, won);
+        SpendStamina(PlayerInventory.SelectedAnimalInfo, Player.Instance.LogicalPosition);
         if (won)
         {
             CloudVariables.LevelReached = Mathf.Max(CloudVariables.LevelReached, level);
@@ -51,6 +52,19 @@ public class ResultsMenu : _WildCity.Menu.MenuBase<ResultsMenu>
         {
             ChangeCanvasState(true);
         }
+    }
+
+    /// <summary>
+    /// The rows run are taken from the animal's stamina; once it is used up, the cooldown of its
+    /// level starts.
+    /// </summary>
+    private static void SpendStamina(PlayerInventory.AnimalLevelInfo animal, int rows)
+    {
+        if (animal.Stamina <= 0) return;
+        animal.Stamina = Mathf.Max(0, animal.Stamina - rows);
+        if (animal.Stamina == 0)
+            animal.StaminaCooldownFinishTime = System.DateTime.Now.AddMinutes(Google2u.GSPowerupSystemConfig.Instance.GetRow(Google2u.GSPowerupSystemConfig.rowIds.StaminaCooldown)._PerLevel[animal.Level - 1]);
+        PlayerInventory.Save();
     }
 
     public void Hide()

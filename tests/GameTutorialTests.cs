@@ -134,7 +134,6 @@ namespace Tests
             CloudVariables.TutorialsDone = CloudOnceUtils.ToBase64String("{\"TutorialsDone\":[2]}");
             PlayerInventory.Load();
             PlayerInventory.AddPowerup(PowerupType.Dash);
-            PlayerInventory.GetAnimalInfo(AnimalType.Tiger).Stamina = 3;
             Type("scene game 2");
             Type("wait 1");
             Assert.Equal("Dash forward several steps.\n\nPick it up on the street to use it.", Popup());

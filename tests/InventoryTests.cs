@@ -6,6 +6,7 @@ using CloudOnce.Internal.Utils;
 using SIS;
 using UnityEngine;
 using UnityEngine.UI;
+using _WildCity;
 using _WildCity.Data;
 using _WildCity.Rewards;
 using Xunit;
@@ -123,14 +124,23 @@ namespace Tests
         }
 
         [Fact]
-        public void J5_CooldownShowsCountdown_ResetForCoinsAndNextFreeAnimal()
+        public void J5_ARunSpendsStaminaAndStartsTheCooldown_CountdownShows_ResetForCoinsAndNextFreeAnimal()
         {
             Economy.Menu(100);
             PlayerInventory.AddAnimal(AnimalType.Lion, 1);
             PlayerInventory.GetAnimalInfo(AnimalType.Tiger).Level = 3;
-            PlayerInventory.SelectedAnimalInfo.StaminaCooldownFinishTime = DateTime.Now.AddHours(1);
             PlayerInventory.SelectedAnimalType = AnimalType.Tiger;
+            Type("scene game 3");
             Type("wait 1");
+            Assert.Equal(325, PlayerInventory.SelectedAnimalInfo.Stamina);
+            PlayerInventory.SelectedAnimalInfo.Stamina = 4;
+            for (int i = 0; i < 5; i++) { Type("tap"); Type("wait 0.2"); }
+            Player.Instance.Die(KillReason.Sewer, DeathAnims.Generic);
+            Type("wait 2");
+            Type("click Menu");
+            Type("wait 2");
+            Assert.Equal(0, PlayerInventory.SelectedAnimalInfo.Stamina);
+            Assert.InRange((PlayerInventory.SelectedAnimalInfo.StaminaCooldownFinishTime - DateTime.Now).TotalMinutes, 299, 300);
             Assert.True(Economy.Shown("Canvas/Tabs/Play/AnimalStats/Countdown"));
             Assert.Equal("0", Economy.Text("Canvas/Tabs/Play/Stamina/Reset/Cost/Text"));
             Assert.True(Economy.Shown("Canvas/Tabs/Play/Stamina/NextFree/Button"));

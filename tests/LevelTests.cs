@@ -93,7 +93,6 @@ namespace Tests
             PlayerInventory.ClearEvents();
             PlayerInventory.Load();
             PlayerInventory.GetAnimalInfo(AnimalType.Tiger).Level = 4;
-            PlayerInventory.GetAnimalInfo(AnimalType.Tiger).Stamina = 5;
             PlayerInventory.AddPowerup(PowerupType.Shield);
             PlayerInventory.AddPowerup(PowerupType.Dash);
             int powerups = PlayerInventory.GetAnimalInfo(AnimalType.Tiger).PowerupAmount;

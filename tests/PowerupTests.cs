@@ -36,7 +36,6 @@ namespace Tests
             CloudOnce.CloudVariables.LevelReached = 3;
             PlayerInventory.ClearEvents();
             PlayerInventory.Load();
-            PlayerInventory.GetAnimalInfo(AnimalType.Tiger).Stamina = 5;
             foreach (var type in types)
             {
                 PlayerInventory.AddPowerup(type);

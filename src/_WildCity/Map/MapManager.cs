@@ -62,6 +62,8 @@ namespace _WildCity.Map
             SectionMap = new SectionMap();
             GameplayLayout = new GameplayLayout();
             GraphicsLayout = new GenericGraphicsLayout();
+            // The run reads the selected animal's stamina while the level is generated.
+            PlayerInventory.SelectedAnimalInfo.CheckResetStamina();
 
             yield return StartCoroutine(LevelGenerator.Generate(Parameters, SectionMap, GameplayLayout, GraphicsLayout));
             LevelGenerationDone = true;
