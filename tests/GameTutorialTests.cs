@@ -151,6 +151,24 @@ namespace Tests
         }
 
         [Fact]
+        public void TheCoinMagnetTutorialSectionFollowsTheStart_TheMagnetPullsItsCoinsIn()
+        {
+            CloudVariables.LevelReached = 3;
+            CloudVariables.TutorialsDone = CloudOnceUtils.ToBase64String("{\"TutorialsDone\":[2]}");
+            PlayerInventory.Load();
+            PlayerInventory.AddPowerup(PowerupType.CoinMagnet);
+            PlayerInventory.GetAnimalInfo(AnimalType.Tiger).Stamina = 3;
+            Type("scene game 4");
+            Type("wait 2");
+            var tutorial = MapManager.Instance.SectionMap.Sections[1];
+            Assert.IsType<CoinMagnetTutorialSection>(tutorial);
+            Assert.Equal(1, tutorial.LogicalStartPosition);
+            Type("click OkButton");
+            Type("wait 0.5");
+            Assert.Equal("3", GameObject.Find("Canvas/RunCoins").GetComponent<Text>().text);
+        }
+
+        [Fact]
         public void J24_TheIntroHoldsThePlayer_ATouchShowsSkipUntilTwoSecondsAfterTheLast_SkipEndsItAtOnce_OncePerSession()
         {
             NewSession();
