@@ -156,7 +156,6 @@ namespace Tests
             CloudVariables.TutorialsDone = CloudOnceUtils.ToBase64String("{\"TutorialsDone\":[2]}");
             PlayerInventory.Load();
             PlayerInventory.AddPowerup(PowerupType.CoinMagnet);
-            PlayerInventory.GetAnimalInfo(AnimalType.Tiger).Stamina = 3;
             Type("scene game 4");
             Type("wait 2");
             var tutorial = MapManager.Instance.SectionMap.Sections[1];
