@@ -1,5 +1,6 @@
 using MiveRix;
 using UnityEngine;
+using _WildCity;
 
 /// <summary>
 /// Keeps the cloud variables. CloudOnce holds them locally (nobody signs in), so loading means
@@ -15,6 +16,8 @@ public class CloudManager : Singleton<CloudManager>
     void Start()
     {
         PlayerInventory.Load();
+        // The saved quality is handed to Unity at start; the settings button sets it only on a click.
+        QualitySettings.SetQualityLevel((int) QualityManager.CurrentQualityLevel, true);
     }
 
     public void Save()

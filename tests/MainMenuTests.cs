@@ -153,6 +153,14 @@ namespace Tests
             Assert.Equal("Quality: High", Label("QualityButton"));
             Type("click QualityButton");
             Assert.Equal("Quality: Low", Label("QualityButton"));
+            // A restart hands the saved level to the engine before any click.
+            PlayerPrefs.Save();
+            PlayerPrefs.Reload();
+            Runtime.Reset();
+            QualitySettings.SetQualityLevel((int) QualityManager.QualityLevel.High);
+            Menu(-1);
+            Assert.Equal((int) QualityManager.QualityLevel.Low, QualitySettings.GetQualityLevel());
+            Type("click SettingsTab");
             Type("click QualityButton");
             Assert.Equal("Quality: Medium", Label("QualityButton"));
             Assert.Equal((int) QualityManager.QualityLevel.Medium, QualitySettings.GetQualityLevel());

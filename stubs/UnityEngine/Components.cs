@@ -220,7 +220,7 @@ namespace UnityEngine
         static int s_Level = 2;
         public static string[] names { get { return new[] { "Low", "Medium", "High" }; } }
         public static int GetQualityLevel() { return s_Level; }
-        public static void SetQualityLevel(int i) { s_Level = Mathf.Clamp(i, 0, names.Length - 1); }
+        public static void SetQualityLevel(int i) { s_Level = Mathf.Clamp(i, 0, names.Length - 1); Debug.Log("QualitySettings: level " + s_Level); }
         public static void SetQualityLevel(int i, bool applyExpensive) { SetQualityLevel(i); }
         public static float shadowDistance { get; set; } = 50;
         public static ShadowQuality shadows { get; set; } = ShadowQuality.All;
