@@ -132,6 +132,7 @@ namespace Host
             sb.Append(new string(' ', depth * 2)).Append(go.name);
             if (parts.Count > 0) sb.Append("  ").Append(string.Join("  ", parts));
             if (!(t is RectTransform) && t.position != Vector3.zero) sb.Append("  @").Append(Pos(t.position));
+            if (!(t is RectTransform) && t.rotation != Quaternion.identity) sb.Append("  rot ").Append(Pos(t.eulerAngles));
             sb.Append('\n');
             foreach (Transform c in t) Show(c, depth + 1, sb);
         }

@@ -7,6 +7,7 @@ public class MenuRotateAnimal : Singleton<MenuRotateAnimal>
     private float _manualRotMax;
     private int   _manualSpinMultiplier = 500;
     private float _pauseRot;
+    private float _dragMove;
 
     [SerializeField] private float _speed = 50;
 
@@ -14,6 +15,19 @@ public class MenuRotateAnimal : Singleton<MenuRotateAnimal>
     {
         if(!PlayerInventory.HasLoaded)
             return;
+
+        // A touch moving on the menu turns the model by its horizontal move; its release spins on
+        // with the last move.
+        if(Input.touchCount > 0)
+        {
+            Touch touch = Input.GetTouch(0);
+            if(touch.phase == TouchPhase.Began)
+                _dragMove = 0;
+            else if(touch.phase == TouchPhase.Moved)
+                CustomRotate(_dragMove = touch.deltaPosition.x);
+            else if(touch.phase == TouchPhase.Ended && _dragMove != 0)
+                CustomRotateEnd(_dragMove);
+        }
 
         // After a drag, the automatic spin pauses for one second while the release spin slows to
         // zero.

@@ -107,6 +107,19 @@ namespace Tests
             Type("wait 0.5");
             Assert.True(play.gameObject.activeSelf);
             Assert.False(settings.activeSelf);
+
+            // A drag turns the model its own way; the automatic spin (50 degrees a second) resumes a second later.
+            var y = animal.eulerAngles.y;
+            Type("swipe left");
+            Assert.InRange(Mathf.DeltaAngle(y, animal.eulerAngles.y), -90f, -30f);
+            Type("wait 1");
+            y = animal.eulerAngles.y;
+            Type("swipe right");
+            Assert.InRange(Mathf.DeltaAngle(y, animal.eulerAngles.y), 30f, 90f);
+            Type("wait 1");
+            y = animal.eulerAngles.y;
+            Type("wait 0.2");
+            Assert.InRange(Mathf.DeltaAngle(y, animal.eulerAngles.y), 9.9f, 10.1f);
         }
 
         [Fact]
