@@ -12,7 +12,7 @@ namespace Host
 {
     public static class Scenes
     {
-        public static readonly string[] Names = { "menu", "game" };
+        public static readonly string[] Names = { "menu", "game", "galbezo" };
         /// <summary>The level that `scene game N` asks for.</summary>
         public static int? Level;
 
@@ -117,7 +117,7 @@ namespace Host
             if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                var items = text.Split(',').Select(x => Value(e, x.Trim())).ToArray();
+                var items = System.Text.RegularExpressions.Regex.Split(text, ",(?![^{}]*})").Select(x => Value(e, x.Trim())).ToArray();
                 var arr = Array.CreateInstance(e, items.Length);
                 Array.Copy(items, arr, items.Length);
                 return t.IsArray ? (object)arr : Activator.CreateInstance(t, arr);

@@ -120,12 +120,9 @@ namespace Tests
         [Fact]
         public void GalbezoLeaderboard_ListsNpcsAndReportedScore_CollectsBeatenEntries()
         {
-            var go = new GameObject("Leaderboard");
-            var npcs = go.AddComponent<NPCScoreSystem>();
-            npcs.NPCs = new[] { new LeaderboardEntry { Name = "Amy", Score = 40 }, new LeaderboardEntry { Name = "Max", Score = 90 }, new LeaderboardEntry { Name = "Tony", Score = 60 } };
-            var board = go.AddComponent<Leaderboard>();
-            board.ScoreSystems = new LeaderboardScoreSystem[] { npcs };
+            Type("scene galbezo");
             Type("wait 1");
+            var board = UnityEngine.Object.FindObjectOfType<Leaderboard>();
             Assert.Equal(new[] { "Max", "Tony", "Amy", "You" }, board.Entries.Select(e => e.Name));
 
             board.ReportNewLocalUserScore(50);
