@@ -86,6 +86,7 @@ public class OpenAllBoxesButton : Singleton<OpenAllBoxesButton>
             if(!box.IsEmptyBox)
                 box.IsUnlocked = true;
         }
+        RewardBoxesInventory.Instance.Save();
         _buttonParent.SetActive(false);
         _lines.SetActive(false);
         GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "Coins", _openAllCost, "Timer", "Timer");

@@ -34,6 +34,8 @@ namespace Tests
             Assert.Equal(new[] { "SMALL CHEST", "100 - 200", "0 - 1", "3", "3h 0m" }, new[] { "Title", "Content/Coins", "Content/Lifes", "Content/Items", "Time" }.Select(p => Economy.Text(Popup + p)));
             Type("click " + Popup + "Unlock");
             Assert.Equal(0, RewardBoxesInventory.Instance.SelectedBoxIndex);
+            // Unlocking a long box turns notifications on; the chest's one is due when the unlock ends.
+            Assert.InRange(UTNotifications.Manager.Instance.ScheduledNotifications.Single(n => n.Id == 1).Time, DateTime.Now.AddHours(2.99), DateTime.Now.AddHours(3));
             Type("wait 1");
             Assert.StartsWith("2h 59m", Economy.Text(Popup + "Time"));
 
@@ -93,6 +95,9 @@ namespace Tests
             Assert.Equal(500, PlayerInventory.Coins);
             Assert.True(Slot(0).IsUnlocked && Slot(1).IsUnlocked);
             Assert.True(Slot(2).IsEmptyBox);
+            // A restart reads the saved slots.
+            typeof(RewardBoxesInventory).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Assert.True(Slot(0).IsUnlocked && Slot(1).IsUnlocked);
         }
 
         [Fact]

@@ -67,6 +67,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AWonTenthLevelOffersTheStarterPackage_BuyIsAnsweredUnpaid_CloseHidesIt()
+        {
+            Economy.Menu(1000);
+            Type("scene game 9");
+            Type("wait 1");
+            ResultsMenu.Instance.Show(true, 0, 0, false);
+            Type("click Menu");
+            Type("wait 4");
+            const string Item = "Canvas/Popups/StarterPack/Popup/Item/StarterPackageItem(Clone)/";
+            Assert.Equal("$1.99", Economy.Text(Item + "Price"));
+            Type("click " + Item + "Buy");
+            Assert.Equal(1000, PlayerInventory.Coins);
+            Assert.Equal("", CloudVariables.PackageBought);
+            Type("click Canvas/Popups/StarterPack/Popup/Close");
+            Assert.False(Economy.Shown("Canvas/Popups/StarterPack/Popup"));
+        }
+
+        [Fact]
         public void CoinPackAmountsReachTheCoinsOnlyOnAPaidPurchase()
         {
             Shop(0);

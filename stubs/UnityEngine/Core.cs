@@ -254,7 +254,8 @@ namespace UnityEngine
 
         /// <summary>A prefab file: {"components": {"Type.FullName": {fields}}, "children": {"name": {"position": {"x":..},
         /// "components": .., "children": ..}}}; fields by JsonUtility rules, "./child/path" (or a list of them) naming
-        /// an object of the prefab itself, the rest as a blank prefab leaves them.</summary>
+        /// an object of the prefab itself, the rest as a blank prefab leaves them; "onclick": {"./Button": "Type.Method"}
+        /// a button's persistent listener on the prefab's own component.</summary>
         static GameObject Prefab(JObject json, string name)
         {
             bool saved = Runtime.CreatingAssets;
@@ -289,9 +290,16 @@ namespace UnityEngine
                 {
                     var field = Cloner.SerializedFields(r.Key.GetType()).First(f => f.Name == r.Value.Name);
                     if (r.Value.Value.Type != JTokenType.Array) { field.SetValue(r.Key, find(r.Value.Value, field.FieldType)); continue; }
-                    var list = (System.Collections.IList)Activator.CreateInstance(field.FieldType);
-                    foreach (var p in r.Value.Value) list.Add(find(p, field.FieldType.GetGenericArguments()[0]));
-                    field.SetValue(r.Key, list);
+                    var et = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+                    var items = r.Value.Value.Select(p => find(p, et)).ToArray();
+                    var arr = Array.CreateInstance(et, items.Length);
+                    Array.Copy(items, arr, items.Length);
+                    field.SetValue(r.Key, field.FieldType.IsArray ? arr : Activator.CreateInstance(field.FieldType, arr));
+                }
+                foreach (var c in ((JObject)json["onclick"] ?? new JObject()).Properties())
+                {
+                    var m = c.Value.ToString();
+                    ((UI.Button)find(c.Name, typeof(UI.Button))).onClick.AddPersistentListener(go.GetComponent(FindType(m.Substring(0, m.LastIndexOf('.')))), m.Substring(m.LastIndexOf('.') + 1));
                 }
                 return go;
             }

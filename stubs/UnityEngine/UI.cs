@@ -16,9 +16,14 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract partial class UnityEventBase
     {
-        public int GetPersistentEventCount() { return 0; }
-        public string GetPersistentMethodName(int i) { return ""; }
-        public Object GetPersistentTarget(int i) { return null; }
+        /// <summary>A listener set in the editor (a prefab's): kept as data, so a copy calls its own copy of the target.</summary>
+        [Serializable] public class PersistentCall { public Object m_Target; public string m_MethodName; }
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
+        public string GetPersistentMethodName(int i) { return m_PersistentCalls[i].m_MethodName; }
+        public Object GetPersistentTarget(int i) { return m_PersistentCalls[i].m_Target; }
+        public void AddPersistentListener(Object target, string method) { m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = method }); }
+        protected void InvokePersistent() { foreach (var c in m_PersistentCalls.ToArray()) Runtime.Call(c.m_Target, c.m_MethodName); }
     }
     [Serializable]
     public partial class UnityEvent : UnityEventBase
@@ -27,7 +32,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction a) { m_Calls.Add(a); }
         public void RemoveListener(UnityAction a) { m_Calls.Remove(a); }
         public void RemoveAllListeners() { m_Calls.Clear(); }
-        public void Invoke() { foreach (var c in m_Calls.ToArray()) c(); }
+        public void Invoke() { InvokePersistent(); foreach (var c in m_Calls.ToArray()) c(); }
     }
     [Serializable]
     public partial class UnityEvent<T0> : UnityEventBase

@@ -106,6 +106,7 @@ namespace _WildCity.Rewards
 			box.StartUnlocking();
 			Save();
 			Singleton<TutorialManager>.Instance.CheckNotificationPopupStartUnlockingBox(box);
+			Singleton<LocalNotificationsManager>.Instance.NormalChestOpen(DateTime.Now.AddSeconds(box.TimeRemaining));
 		}
 
 		/// <summary>

@@ -19,6 +19,17 @@ namespace SIS
         [HideInInspector]
         public int virtualPrice;
 
+        /// <summary>
+        /// A row made outside a shop (a package offer) fills itself in; a shop fills its own rows.
+        /// </summary>
+        void Start()
+        {
+            if (GetComponentInParent<ShopManager>() == null)
+            {
+                Init(IAPManager.GetIAPObject(productId));
+            }
+        }
+
         public virtual void Init(IAPObject obj)
         {
             productId = obj.id;
