@@ -116,11 +116,7 @@ namespace Host
         {
             if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
-                var e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                var items = System.Text.RegularExpressions.Regex.Split(text, ",(?![^{}]*})").Select(x => Value(e, x.Trim())).ToArray();
-                var arr = Array.CreateInstance(e, items.Length);
-                Array.Copy(items, arr, items.Length);
-                return t.IsArray ? (object)arr : Activator.CreateInstance(t, arr);
+                return Cloner.Collection(t, System.Text.RegularExpressions.Regex.Split(text, ",(?![^{}]*})"), (x, e) => Value(e, x.Trim()));
             }
             if (t == typeof(GameObject)) return At(text);
             if (typeof(Component).IsAssignableFrom(t)) return At(text).GetComponent(t);

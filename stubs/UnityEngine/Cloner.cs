@@ -76,6 +76,16 @@ namespace UnityEngine
             return dst;
         }
 
+        /// <summary>An array or List of type t holding one item made from each source (given the element type).</summary>
+        public static object Collection<T>(Type t, IEnumerable<T> sources, Func<T, Type, object> make)
+        {
+            var e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+            var items = sources.Select(s => make(s, e)).ToArray();
+            var arr = Array.CreateInstance(e, items.Length);
+            Array.Copy(items, arr, items.Length);
+            return t.IsArray ? (object)arr : Activator.CreateInstance(t, arr);
+        }
+
         public static IEnumerable<FieldInfo> SerializedFields(Type t)
         {
             for (var x = t; x != null && x != typeof(object) && x != typeof(MonoBehaviour) && x != typeof(Behaviour) && x != typeof(Component) && x != typeof(Object) && x != typeof(ScriptableObject); x = x.BaseType)

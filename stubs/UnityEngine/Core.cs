@@ -290,11 +290,7 @@ namespace UnityEngine
                 {
                     var field = Cloner.SerializedFields(r.Key.GetType()).First(f => f.Name == r.Value.Name);
                     if (r.Value.Value.Type != JTokenType.Array) { field.SetValue(r.Key, find(r.Value.Value, field.FieldType)); continue; }
-                    var et = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
-                    var items = r.Value.Value.Select(p => find(p, et)).ToArray();
-                    var arr = Array.CreateInstance(et, items.Length);
-                    Array.Copy(items, arr, items.Length);
-                    field.SetValue(r.Key, field.FieldType.IsArray ? arr : Activator.CreateInstance(field.FieldType, arr));
+                    field.SetValue(r.Key, Cloner.Collection(field.FieldType, r.Value.Value, find));
                 }
                 foreach (var c in ((JObject)json["onclick"] ?? new JObject()).Properties())
                 {
