@@ -73,18 +73,18 @@ namespace Tests
             Assert.Contains(first, s => s is CurveSection);
             Assert.IsType<EndSection>(first.Last());
 
-            var twelve = Plan(Game(12));
-            Assert.Equal(172, MapManager.Instance.LevelLength);
+            var ten = Plan(Game(10));
+            Assert.Equal(160, MapManager.Instance.LevelLength);
             Assert.Contains(Sections, s => s is BiomeTransitionSection);
             Assert.Contains(Sections, s => s is ChillSection);
             Assert.Contains(Sections, s => s is AfterCurveSection);
             Assert.True(CurveMap.Instance.Curves.Count > 2);
-            Assert.Equal(twelve, Plan(Game(12)));
+            Assert.Equal(ten, Plan(Game(10)));
 
             var other = new SectionMap();
-            MapManager.Instance.StartCoroutine(LevelGenerator.Generate(new ProcedualLevelParameters(12, 99, true), other, new GameplayLayout(), new GenericGraphicsLayout()));
+            MapManager.Instance.StartCoroutine(LevelGenerator.Generate(new ProcedualLevelParameters(10, 99, true), other, new GameplayLayout(), new GenericGraphicsLayout()));
             Type("wait 3");
-            Assert.NotEqual(twelve, Plan(other.Sections));
+            Assert.NotEqual(ten, Plan(other.Sections));
         }
 
         [Fact]
@@ -163,7 +163,7 @@ namespace Tests
         public void ChillSectionsComeAtTheirDistanceAndNotNearTheEnd()
         {
             var settings = ScriptableSingleton<DifficultySettings>.Instance;
-            foreach (var level in new[] { 0, 12 })
+            foreach (var level in new[] { 0, 10 })
             {
                 var chill = Game(level).Where(s => s is ChillSection).Select(s => s.LogicalStartPosition).ToList();
                 Assert.NotEmpty(chill);

@@ -7,6 +7,7 @@ using _WildCity;
 using _WildCity.Data;
 using _WildCity.Map;
 using _WildCity.PowerUp;
+using _WildCity.Procedual;
 using Xunit;
 
 namespace Tests
@@ -132,6 +133,27 @@ namespace Tests
             // The death itself goes on to the continue menu, which is not this test's part.
             Record.Exception(() => Die(KillReason.Car));
             Assert.True(Player.Instance.IsDead);
+        }
+
+        [Fact]
+        public void ARescueRingOnTheMapIsFollowedByARiver_ItSavesOneFallIntoTheWater()
+        {
+            Game(1, PowerupType.RescueRing);
+            var field = typeof(MapElement).GetField("_worldPosition", BindingFlags.NonPublic | BindingFlags.Instance);
+            var tile = LevelTests.Elements(MapManager.Instance.GameplayLayout).OfType<MapElementPowerup>().Select(p => (Point) field.GetValue(p))
+                .First(p => MapManager.Instance.SectionMap.GetSectionForLogicalPosition(CurveMap.Instance.GetLogicalPositionForStreetWorlPos(p) + 1) is _WildCity.Procedual.Sections.RiverSection);
+            MapManager.Instance.CollisionMove(Player.Instance, MapManager.GetMapPos(Player.Instance.transform), tile);
+            Assert.IsType<RescueRingPowerup>(Manager.ActivePowerup);
+
+            var water = Enumerable.Range(-3, 7).Select(z => new Point(tile.X + 1, z)).Where(p => MapManager.Instance.GetElementAt(p).TopMost is MapElementWater
+                && !MapManager.Instance.GetElementAt(p).CollisionObjectsOnMe.OfType<_WildCity.Enemies.MovingPlatform>().Any()).ToList();
+            MapManager.Instance.CollisionMove(Player.Instance, tile, water[0]);
+            Assert.False(Player.Instance.IsDead);
+            Assert.Null(Manager.ActivePowerup);
+            MapManager.Instance.CollisionMove(Player.Instance, water[0], water[1]);
+            Assert.True(Player.Instance.IsDead);
+            Type("wait 1.1");
+            Assert.True(GameObject.Find("ContinueMenu").activeInHierarchy);
         }
 
         [Fact]

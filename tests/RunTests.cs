@@ -149,22 +149,22 @@ namespace Tests
         [Fact]
         public void J20_EnemiesSpawnAndRun_APlatformCarriesThePlayerOverTheRiverAndReleasesIt()
         {
-            Game(13);
+            Game(20);
             WalkTo(10);
             Type("wait 1");
             var enemies = Object.FindObjectsOfType<MovingEnemyBase>().ToList();
             var start = enemies.ToDictionary(e => e, e => e.transform.position);
-            Assert.Contains(enemies, e => e is Aperoller);
             Assert.Contains(enemies, e => e is _WildCity.Enemies.Snake.Snake);
             Assert.Contains(enemies, e => e.name.StartsWith("Horde("));
             Assert.Contains(enemies, e => e.name.StartsWith("Ostrich("));
             Type("wait 0.5");
             Assert.All(enemies.Where(e => e.name.StartsWith("Horde(") || e.name.StartsWith("Ostrich(")), e => Assert.NotEqual(start[e], e.transform.position));
 
-            Game(3);
-            var river = MapManager.Instance.SectionMap.GetSectionForLogicalPosition(41);
+            Game(13);
+            var river = MapManager.Instance.SectionMap.GetSectionForLogicalPosition(16);
             Assert.IsType<RiverSection>(river);
             WalkTo(river.LogicalStartPosition - 1);
+            Assert.Contains(Object.FindObjectsOfType<MovingEnemyBase>(), e => e is Aperoller);
             var ahead = Player.transform.position + Vector3.right;
             MovingPlatform platform = null;
             for (int i = 0; i < 200 && platform == null; i++)

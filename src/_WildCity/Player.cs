@@ -273,7 +273,10 @@ namespace _WildCity
             if (_jumpStart != _jumpEnd)
                 pos.y += 4 * _jumpHeight * _jumpProgress * (1 - _jumpProgress);
             transform.position = pos;
-            UpdateMapPosition();
+            if (_platform != null)
+                FollowPlatform();
+            else
+                UpdateMapPosition();
             if (_jumpProgress >= 1 && !IsDead)
                 Land();
         }
