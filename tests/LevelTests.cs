@@ -122,7 +122,7 @@ namespace Tests
             Assert.Contains(Elements(MapManager.Instance.GameplayLayout), e => e is MapElementBox);
         }
 
-        static Point Pos(MapElement element)
+        internal static Point Pos(MapElement element)
         {
             return (Point) typeof(MapElement).GetField("_worldPosition", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(element);
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using _WildCity;
 using _WildCity.Data;
@@ -58,7 +57,7 @@ namespace Tests
             Game(1, PowerupType.Shield);
             var placed = LevelTests.Elements(MapManager.Instance.GameplayLayout).OfType<MapElementPowerup>().ToList();
             Assert.Equal(2, placed.Count);
-            var tile = (Point) typeof(MapElement).GetField("_worldPosition", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(placed[0]);
+            var tile = LevelTests.Pos(placed[0]);
 
             // What the player's hop does when it reaches the tile.
             MapManager.Instance.CollisionMove(Player.Instance, MapManager.GetMapPos(Player.Instance.transform), tile);
@@ -139,14 +138,16 @@ namespace Tests
         public void ARescueRingOnTheMapIsFollowedByARiver_ItSavesOneFallIntoTheWater()
         {
             Game(1, PowerupType.RescueRing);
-            var field = typeof(MapElement).GetField("_worldPosition", BindingFlags.NonPublic | BindingFlags.Instance);
-            var tile = LevelTests.Elements(MapManager.Instance.GameplayLayout).OfType<MapElementPowerup>().Select(p => (Point) field.GetValue(p))
+            var tile = LevelTests.Elements(MapManager.Instance.GameplayLayout).OfType<MapElementPowerup>().Select(LevelTests.Pos)
                 .First(p => MapManager.Instance.SectionMap.GetSectionForLogicalPosition(CurveMap.Instance.GetLogicalPositionForStreetWorlPos(p) + 1) is _WildCity.Procedual.Sections.RiverSection);
             MapManager.Instance.CollisionMove(Player.Instance, MapManager.GetMapPos(Player.Instance.transform), tile);
             Assert.IsType<RescueRingPowerup>(Manager.ActivePowerup);
 
-            var water = Enumerable.Range(-3, 7).Select(z => new Point(tile.X + 1, z)).Where(p => MapManager.Instance.GetElementAt(p).TopMost is MapElementWater
-                && !MapManager.Instance.GetElementAt(p).CollisionObjectsOnMe.OfType<_WildCity.Enemies.MovingPlatform>().Any()).ToList();
+            var water = Enumerable.Range(-3, 7).Select(z => new Point(tile.X + 1, z)).Where(p =>
+            {
+                var element = MapManager.Instance.GetElementAt(p);
+                return element.TopMost is MapElementWater && !element.CollisionObjectsOnMe.OfType<_WildCity.Enemies.MovingPlatform>().Any();
+            }).ToList();
             MapManager.Instance.CollisionMove(Player.Instance, tile, water[0]);
             Assert.False(Player.Instance.IsDead);
             Assert.Null(Manager.ActivePowerup);
