@@ -196,6 +196,9 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 
 	public void Logout() {
 		FB.LogOut ();
+		_myFbId = null;
+		_myName = null;
+		_lastSubmittedFBHighscore = 0;
 		SetLoginButtonsVisible(true);
         SetInviteButtonsVisible(false);
 		UpdateLeaderboardScores ();
@@ -278,10 +281,10 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 	private void OnGetName(IResult result) {
         var dictionary = result.ResultDictionary as Dictionary<string, object>;
         
-		if (dictionary.ContainsKey("name")) {
+		if (dictionary != null && dictionary.ContainsKey("name")) {
 			_myName = dictionary["name"].ToString();
 		}
-		if (dictionary.ContainsKey("id")) {
+		if (dictionary != null && dictionary.ContainsKey("id")) {
 			_myFbId = dictionary["id"].ToString();
 		}
 		

@@ -336,12 +336,14 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, bool full) { }
     }
 
-    /// <summary>No network here: a request finishes at once with a blank texture.</summary>
-    public partial class WWW : CustomYieldInstruction
+    /// <summary>No network here: a request finishes at once with a connection error and the blank error texture.</summary>
+    public partial class WWW : CustomYieldInstruction, IDisposable
     {
         public WWW(string url) { Debug.Log("WWW " + url + ": no network"); }
+        public string error { get { return "Cannot connect to destination host"; } }
         public Texture2D texture { get { return new Texture2D(8, 8); } }
         public override bool keepWaiting { get { return false; } }
+        public void Dispose() { }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }

@@ -275,8 +275,16 @@ namespace Galbezo.Social.Facebook
                 WWW www = new WWW(FacebookPictureURL);
                 yield return www;
 
+                // a failed download only has the error texture: keep no avatar and cache nothing
+                if (!string.IsNullOrEmpty(www.error))
+                {
+                    www.Dispose();
+                    yield break;
+                }
+
                 // notify object about new avatar
                 Texture2D AvatarImageTexture = www.texture;
+                www.Dispose();
                 Entry.SetAvatarImage(AvatarImageTexture);
 
                 // save texture to disk

@@ -71,6 +71,8 @@ namespace Galbezo.Social.Leaderboard
             LocalEntry.Score = LocalUserScore;
 
             NewEntries.Add(LocalEntry);
+            // The "You" entry of the last rebuild, whose avatar forwarding is moved to the new one.
+            LeaderboardEntry OldLocalEntry = Entries == null ? null : Array.Find(Entries, e => e.IsLocalUser);
             
             foreach (LeaderboardEntryGroup EntryGroup in EntryGroups.Values)
             {
@@ -87,6 +89,9 @@ namespace Galbezo.Social.Leaderboard
 
                             // Avatar downloads that finish later for that row are forwarded to the
                             // "You" entry.
+                            if (OldLocalEntry != null) {
+                                Entry.OnAvatarImageUpdated -= OldLocalEntry.SetAvatarImage;
+                            }
                             Entry.OnAvatarImageUpdated += LocalEntry.SetAvatarImage;
                         }
                         else {
