@@ -63,6 +63,7 @@ public class NextFreeAnimalButton : MonoBehaviour
                     if(_nextFreeAnimal.HasValue && _nextFreeAnimal != PlayerInventory.SelectedAnimalType)
                     {
                         _button.gameObject.SetActive(true);
+                        _button.interactable = true;
                         // When the cooldown ends, the button stops responding; the next poll hides
                         // it.
                         if(isActiveAndEnabled)

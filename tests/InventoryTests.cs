@@ -157,6 +157,24 @@ namespace Tests
         }
 
         [Fact]
+        public void NextFreeAnimalAnswersAgainInACooldownAfterOneThatEndedWhileShown()
+        {
+            Economy.Menu(0);
+            PlayerInventory.AddAnimal(AnimalType.Lion, 1);
+            PlayerInventory.SelectedAnimalInfo.StaminaCooldownFinishTime = DateTime.Now.AddSeconds(1);
+            Type("wait 1");
+            Assert.True(Economy.Shown("Canvas/Tabs/Play/Stamina/NextFree/Button"));
+            System.Threading.Thread.Sleep(1100);
+            Type("wait 1");
+            Assert.False(Economy.Shown("Canvas/Tabs/Play/Stamina/NextFree/Button"));
+
+            PlayerInventory.SelectedAnimalInfo.StaminaCooldownFinishTime = DateTime.Now.AddHours(1);
+            Type("wait 1");
+            Type("click NextFree/Button");
+            Assert.Equal(AnimalType.Lion, PlayerInventory.SelectedAnimalType);
+        }
+
+        [Fact]
         public void J6_BadgesCountNewItemsAndLevelUps_HideAtZero()
         {
             Economy.Menu(5000);
