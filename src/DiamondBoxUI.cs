@@ -12,6 +12,7 @@ public class DiamondBoxUI : MonoBehaviour
 	[SerializeField] GameObject _diamondCountParent;
 	[SerializeField] GameObject _openTextGameobject;
 	bool _init;
+	Coroutine _update;
 
 	/// <summary>
 	/// Starts disabled and waits for the player inventory, subscribing to Loaded when it has not
@@ -28,6 +29,13 @@ public class DiamondBoxUI : MonoBehaviour
 		{
 			PlayerInventory.Loaded += Init;	
 		}
+	}
+
+	void OnDestroy ()
+	{
+		PlayerInventory.Loaded -= Init;
+		if (_update != null && Singleton <TutorialManager>.Instance != null)
+			Singleton <TutorialManager>.Instance.StopCoroutine (_update);
 	}
 
 	void OnClick()
@@ -50,7 +58,7 @@ public class DiamondBoxUI : MonoBehaviour
 	{
 		_init = true;	
 		// The loop runs on the TutorialManager singleton, so it keeps going when this object is
-		// disabled.
-		Singleton <TutorialManager>.Instance.StartCoroutine (DoUpdate());
+		// disabled; OnDestroy stops it.
+		_update = Singleton <TutorialManager>.Instance.StartCoroutine (DoUpdate());
 	}
 }

@@ -12,6 +12,11 @@ public class MenuManager : MonoBehaviour
             PlayerInventory.Loaded += Run;
     }
 
+    private void OnDestroy()
+    {
+        PlayerInventory.Loaded -= Run;
+    }
+
     private void OnEnable()
     {
         MaterialSettings.Instance.SetupMenuLighting();

@@ -28,6 +28,7 @@ public class NewAvailableDisplay : MonoBehaviour
 
     public void OnDestroy()
     {
+        PlayerInventory.Loaded -= DoUpdate;
         PlayerInventory.NewItemAquired -= PlayerInventoryOnNewItemAquired;
     }
 

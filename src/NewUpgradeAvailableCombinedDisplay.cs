@@ -36,6 +36,7 @@ public class NewUpgradeAvailableCombinedDisplay : MonoBehaviour
 
     public void OnDestroy()
     {
+        PlayerInventory.Loaded -= DoUpdate;
         PlayerInventory.NewItemAquired -= PlayerInventoryOnNewItemAquired;
         PlayerInventory.AnimalLevelUp -= PlayerInventoryOnAnimalLevelUp;
         PlayerInventory.PowerupLevelUp -= PlayerInventoryOnPowerupLevelUp;

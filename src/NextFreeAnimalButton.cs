@@ -29,6 +29,7 @@ public class NextFreeAnimalButton : MonoBehaviour
 
     public void OnDestroy()
     {
+        PlayerInventory.Loaded -= OnEnable;
         PlayerInventory.SelectedanimalChanged -= OnEnable;
         PlayerInventory.AnimalLevelUp -= PlayerInventoryOnAnimalLevelUp;
     }
