@@ -271,11 +271,11 @@ public static class PlayerInventory
 
     public static void AddAnimal(AnimalType type, int count = 1, bool doSave = true)
     {
-        // A fresh Load pre-creates every type at Level 0, so this branch only runs for types
-        // missing from the dictionary.
-        if (!_items.Animals.ContainsKey(type))
+        // A fresh Load pre-creates every type at Level 0, so this branch runs for types missing
+        // from the dictionary and for the first card of a Level 0 type (but not for Load's starter).
+        if (!_items.Animals.ContainsKey(type) || doSave && _items.Animals[type].Level == 0)
         {
-            _items.Animals.Add(type, new AnimalLevelInfo(type));
+            _items.Animals[type] = GetAnimalInfo(type);
             OnNewItemAquired();
             GameAnalytics.NewDesignEvent("inventory:itemunlocked:" + type.ToString(), 1);
         }
@@ -304,9 +304,9 @@ public static class PlayerInventory
     public static void AddPowerup(PowerupType type, int count = 1)
     {
 
-        if (!_items.Powerups.ContainsKey(type))
+        if (!_items.Powerups.ContainsKey(type) || _items.Powerups[type].Level == 0)
         {
-            _items.Powerups.Add(type, new ItemLevelInfo());
+            _items.Powerups[type] = GetPowerupInfo(type);
             OnNewItemAquired();
             GameAnalytics.NewDesignEvent("inventory:itemunlocked:" + type.ToString(), 1);
         }
