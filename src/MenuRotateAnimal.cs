@@ -49,6 +49,8 @@ public class MenuRotateAnimal : Singleton<MenuRotateAnimal>
     public void CustomRotate(float distance)
     {
         _pauseRot = 1;
+        // A new drag ends the spin of an earlier release.
+        _manualRot = 0;
         // Drag distance is divided by dots per centimetre, so spin speed matches across screen
         // densities.
         transform.Rotate(Vector3.up, distance / DisplayDevice.DotsPerCentimeter * _manualSpinMultiplier * Time.deltaTime, Space.Self);

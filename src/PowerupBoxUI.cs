@@ -120,7 +120,7 @@ using _WildCity.Rewards;
 		    {
 		        yield return null;
 		    }
-            _button.interactable = true;
+            _button.interactable = false;
 			yield return null;
 
 			while (true)

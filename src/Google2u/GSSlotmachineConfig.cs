@@ -44,8 +44,8 @@ using System.Globalization;
 			string output = string.Empty;
 			switch( index ) {
 			case 0 :
-				// Returns the list's type name, not the weights.
-				output = _Probabilities.ToString();
+				// The weights, comma-separated as the constructor reads them.
+				output = string.Join(",", _Probabilities.ConvertAll(p => p.ToString(CultureInfo.InvariantCulture)));
 				break;
 			}
 			return output;
@@ -55,7 +55,7 @@ using System.Globalization;
 			string output = string.Empty;
 			switch( colID ) {
 			case "Probabilities" :
-				output = _Probabilities.ToString();
+				output = string.Join(",", _Probabilities.ConvertAll(p => p.ToString(CultureInfo.InvariantCulture)));
 			break;
 			}
 			return output;
