@@ -29,6 +29,7 @@ public class NextFreeAnimalButton : MonoBehaviour
 
     public void OnDestroy()
     {
+        PlayerInventory.Loaded -= OnEnable;
         PlayerInventory.SelectedanimalChanged -= OnEnable;
         PlayerInventory.AnimalLevelUp -= PlayerInventoryOnAnimalLevelUp;
     }
@@ -63,6 +64,7 @@ public class NextFreeAnimalButton : MonoBehaviour
                     if(_nextFreeAnimal.HasValue && _nextFreeAnimal != PlayerInventory.SelectedAnimalType)
                     {
                         _button.gameObject.SetActive(true);
+                        _button.interactable = true;
                         // When the cooldown ends, the button stops responding; the next poll hides
                         // it.
                         if(isActiveAndEnabled)
