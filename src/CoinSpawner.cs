@@ -303,7 +303,7 @@ public class CoinSpawner : Singleton<CoinSpawner>
         var tries = 0;
         var lastLogicalPoint = int.MinValue;
         
-        while (spawnedAmount < amount && tries < 100)
+        while (spawnedAmount < amount && tries < 100 && availableSections.Count > 0)
         {
             var section = availableSections.GetRandom();
 

@@ -21,9 +21,7 @@ public class TimingLogger
 
     public void LogTime(string subActionName)
     {
-        // Divides ticks by 10000, which gives milliseconds only when the stopwatch ticks 10
-        // million times a second.
-        float time = _storwatch.ElapsedTicks / 10000f;
+        float time = (float) _storwatch.Elapsed.TotalMilliseconds;
         _log += string.Format("{0}: {1}ms\n", subActionName, time);
         // Restarting the stopwatch makes each entry the time since the last call, not since
         // construction.

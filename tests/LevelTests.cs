@@ -120,6 +120,13 @@ namespace Tests
             Assert.DoesNotContain(all, e => e is MapElementCoin || e is MapElementBox);
             Game(3);
             Assert.Contains(Elements(MapManager.Instance.GameplayLayout), e => e is MapElementBox);
+
+            // Without a blocker fill to hold them, no box is placed and nothing fails.
+            var noFills = new SectionMap();
+            noFills.Sections.AddRange(Sections.Where(s => !(s is BlockerFillSection)));
+            int boxCount = Elements(MapManager.Instance.GameplayLayout).Count(e => e is MapElementBox);
+            CoinSpawner.Instance.SpawnCoins(MapManager.Instance.GameplayLayout, noFills, MapManager.Instance.LevelLength);
+            Assert.Equal(boxCount, Elements(MapManager.Instance.GameplayLayout).Count(e => e is MapElementBox));
         }
 
         internal static Point Pos(MapElement element)
@@ -134,6 +141,19 @@ namespace Tests
             Assert.Equal(250, DifficultyManager.GetLevelLengthForLevel(25));
             Assert.Equal(400, DifficultyManager.GetLevelLengthForLevel(50));
             Assert.Equal(400, DifficultyManager.GetLevelLengthForLevel(80));
+        }
+
+        [Fact]
+        public void ACurvesRelativePositionIsTheSidewaysOffsetAndTheLogicalPosition()
+        {
+            foreach (var direction in new[] { SectionDirection.Right, SectionDirection.Left })
+            {
+                var curve = new Curve(new Point(10, 3), 100, direction, 5, null);
+                var world = new Vector3(15, 0, 5);
+                var relative = curve.GetRelativePosition(world);
+                Assert.Equal(curve.GetHorizontalOffset(world), relative.x);
+                Assert.Equal(curve.GetLogicalPositionFloat(world), relative.z);
+            }
         }
 
         [Fact]

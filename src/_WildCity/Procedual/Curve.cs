@@ -87,14 +87,14 @@ namespace _WildCity.Procedual
 
         public Vector3 GetRelativePosition(Vector3 worldPos)
         {
-            Vector3 position = worldPos;
+            Vector3 local = worldPos - Origin.AsVector3;
+            Vector3 position = local;
             if (IsRightDirection)
             {                
-                // For right-running curves x and z are swapped before the origin is subtracted.
-                position.x = worldPos.z;
-                position.z = worldPos.x;
+                // For right-running curves x and z are swapped after the origin is subtracted.
+                position.x = local.z;
+                position.z = local.x;
             }          
-            position -= Origin.AsVector3;
             
             position.z += LogicalStartPosition;
             return position;

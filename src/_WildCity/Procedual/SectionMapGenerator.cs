@@ -275,11 +275,16 @@ namespace _WildCity.Procedual
             }
 
             var breakCounter = 0;
-            // Avoids repeating the previous section type outside debug. After four redraws the
-            // last draw is used even if the type repeats.
+            // Avoids repeating the previous section type outside debug. After four redraws, or
+            // when a redraw gives none, the last draw is used even if the type repeats.
             while (map.Sections.Count > 0 && !_isDebug && map.Sections.Last().GetType() == section.GetType())
             {
-                section = SectionAtlas.GetSection();
+                var redraw = SectionAtlas.GetSection();
+                if (redraw == null)
+                {
+                    break;
+                }
+                section = redraw;
                 breakCounter++;
                 if (breakCounter > 3)
                 {

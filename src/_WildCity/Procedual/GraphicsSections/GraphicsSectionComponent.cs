@@ -126,13 +126,12 @@ namespace _WildCity.Procedual.GraphicsSections
         }
 
         /// <summary>
-        /// The i bound uses &lt;=, which gives one more column than the j bound gives rows. IsFree
-        /// rejects anchors that would overflow.
+        /// Every anchor at which a mesh of that size fits inside the length and width.
         /// </summary>
         private List<Point> GetAreaPositions(int length, int width, Point meshSize)
         {
             List<Point> possiblePositions = new List<Point>();
-            for (int i = 0; i <= length - meshSize.X + 1; i++)
+            for (int i = 0; i < length - meshSize.X + 1; i++)
             {
                 for (int j = 0; j < width - meshSize.Y + 1; j++)
                 {

@@ -201,12 +201,12 @@ namespace _WildCity.Procedual.Sections.Gameplay
                     }
                     rot = sectionPlacement.ConvertRelativeToAbsoluteDirection(rot);
 
-                    speed = DGetValue(_easy.ElephantSpeed,_hard.ElephantSpeed);
+                    float elephantSpeed = DGetValue(_easy.ElephantSpeed,_hard.ElephantSpeed);
 
                     EnemySpawnerSingle spawnerSingle = new EnemySpawnerSingle();
                     spawnerSingle.Group = _spawnGroupElephant;
                     spawnerSingle.Init(rot, sectionPlacement.SectionDirection,
-                        DGetRange(_easy.ElephantSpawnTime, _hard.ElephantSpawnTime), _streetLayout.StreetWidth + _spawnDistanceFromStreet * 2, DGetRandom(_easy.ElephantInitialSpawnDelay, _hard.ElephantInitialSpawnDelay), false, speed, _spawnDistance,
+                        DGetRange(_easy.ElephantSpawnTime, _hard.ElephantSpawnTime), _streetLayout.StreetWidth + _spawnDistanceFromStreet * 2, DGetRandom(_easy.ElephantInitialSpawnDelay, _hard.ElephantInitialSpawnDelay), false, elephantSpeed, _spawnDistance,
                         false, 0);
 
 					// Elephants get a zero prespawn distance.
@@ -215,8 +215,7 @@ namespace _WildCity.Procedual.Sections.Gameplay
 					
 
 				}
-                // Stores the elephant speed instead when one was placed, which then feeds the next
-                // sameLane boost.
+                // The car's speed feeds the next sameLane boost, also when an elephant was placed.
                 lastSpeed = speed;
             }
         }

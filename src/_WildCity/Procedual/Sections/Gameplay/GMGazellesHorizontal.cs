@@ -76,7 +76,7 @@ namespace _WildCity.Procedual.Sections.Gameplay
 			if (spawnPoint.X > 0)
 			{
 				//Enemies come from right
-				newPoint = new Point(_streetLayout.StreetWidth / 2 - 1, spawnPoint.Y);
+				newPoint = new Point(_streetLayout.StreetWidth / 2 - 2, spawnPoint.Y);
 			}
 			else
 			{

@@ -88,8 +88,9 @@ namespace _WildCity.Procedual.Sections.Gameplay
 			// Travel distance covers the street plus both spawn margins so enemies leave the far
 			// side before despawning.
 			_spawner.Init(angle, sectionPlacement.SectionDirection, DGetRange(_easy.SpawnTime, _hard.SpawnTime), _streetLayout.StreetWidth + _spawnDistanceFromStreet * 2, DGetRandom(_easy.InitialSpawnDelay, _hard.InitialSpawnDelay), false, speedMultiplier, _spawnDistance, sectionPlacement.Length, DGetRange(_easy.HordeLength, _hard.HordeLength), spawnFrom == SpawnFrom.Left, false, _preSpawnOffset, _audioEnemyPrefab);
-			// The pre-spawn hook drops a single enemy in the middle ahead of the horde.
-			_spawner.PreSpawn += SpawnerOnPreSpawn;
+			// The pre-spawn hook drops a single enemy in the middle ahead of this section's horde.
+			EnemySpawnerHorde spawner = _spawner;
+			_spawner.PreSpawn += () => SpawnerOnPreSpawn(spawner);
 			sectionPlacement.AddGameplayElement(random, _spawner);
 
 			//Add Graphics
@@ -114,9 +115,9 @@ namespace _WildCity.Procedual.Sections.Gameplay
 			}
 		}
 
-		private void SpawnerOnPreSpawn()
+		private void SpawnerOnPreSpawn(EnemySpawnerHorde spawner)
 		{
-			_spawner.SpawnMiddle(_preSpawningPrefab);
+			spawner.SpawnMiddle(_preSpawningPrefab);
 		}
 		#region Module Parameters
 		[System.Serializable]
