@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using AdvancedInspector;
 using UnityEngine;
 using _WildCity;
@@ -249,6 +251,72 @@ namespace Tests
             Assert.True(crab.Destroyed);
             Type("wait 1.2");
             Assert.False(crab.Destroyed);
+        }
+
+        [Fact]
+        public void APausedCrabStaysStillWhenItsSpeedChanges()
+        {
+            Game(1);
+            var crab = Spawn<Crab>("Crab", new Point(8, -3), 0);
+            crab.SetParameters(new Crab.CrabParameters(1, 2));
+            for (int i = 0; i < 40 && crab.transform.position.z < -1; i++)
+                Type("wait 0.05");
+            Type("wait 0.1");
+            crab.SetSpeedMultiplier(2);
+            Type("wait 0.5");
+            Assert.Equal(-1f, crab.transform.position.z, 2);
+        }
+
+        [Fact]
+        public void AStartOffsetShortensOnlyTheFirstHop_APooledCarForgetsItsStop_AWalkableTileMovesWithItsEnemy()
+        {
+            Game(1);
+            var car = PathologicalGames.PoolManager.Pools["Enemies"].Spawn(Resources.Load<GameObject>("Enemies/Car"), new Vector3(3, 0, 0.3f), Quaternion.identity).GetComponent<Car>();
+            car.SetStartTimeOffset(0.3f);
+            car.SetStartDirection(0);
+            car.SetSpeedMultiplier(2);
+            car.InitAndRun(20);
+            Type("wait 1");
+            Assert.InRange(car.transform.position.z, 3, 6);
+
+            car.EnterStopZone();
+            Type("wait 0.5");
+            Assert.True(car.Destroyed);
+            car.DestroyObject();
+            var again = Spawn<Car>("Car", new Point(3, 0), 0);
+            Assert.Same(car, again);
+            Type("wait 0.5");
+            Assert.False(again.Destroyed);
+
+            int walkable = LevelTests.Elements(MapManager.Instance.GameplayLayout).OfType<MapElementWalkable>().Count();
+            var crab = Spawn<Crab>("Crab", new Point(8, -3), 0);
+            crab.SetParameters(new Crab.CrabParameters(1, 3));
+            typeof(CollisionPlaceHelper).GetField("_placeWalkable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(crab.GetComponentInChildren<CollisionPlaceHelper>(), true);
+            Type("wait 1.5");
+            Assert.Equal(walkable + 1, LevelTests.Elements(MapManager.Instance.GameplayLayout).OfType<MapElementWalkable>().Count());
+        }
+
+        [Fact]
+        public async Task AConvoySpawnsWhereItsTimerRanOut_ASingleRunShorterThanThePathEndsItsPrespawn()
+        {
+            Game(1);
+            var spawned = new List<float>();
+            var zebras = Resources.Load<MovingSpawnGroup>("SpawnGroups/Zebras");
+            var convoy = new EnemySpawnerConvoy { Group = zebras };
+            convoy.Init(0, SectionDirection.Right, new RangeInt(2, 2), 3, new RangeFloat(1, 1), 1, 0, true, 2, new RangeInt(100, 100));
+            MapManager.Instance.AddElement(convoy, new Point(8, -3));
+            convoy.Spawned += e => { if (e != null) spawned.Add(e.transform.position.z); };
+            convoy.StartSpawningFromCurve();
+            Type("wait 3");
+            Assert.Equal(3, spawned.Count);
+            Assert.All(spawned, z => Assert.InRange(z, -3, -2.8f));
+
+            var single = new EnemySpawnerConvoy { Group = zebras };
+            single.Init(0, SectionDirection.Right, new RangeInt(2, 2), 30, new RangeFloat(1, 1), 1, 0, true, 2, new RangeInt(100, 100));
+            MapManager.Instance.AddElement(single, new Point(9, -3));
+            var prespawn = Task.Run(() => single.StartSpawningFromCurve());
+            Assert.Same(prespawn, await Task.WhenAny(prespawn, Task.Delay(5000)));
         }
 
         [Fact]

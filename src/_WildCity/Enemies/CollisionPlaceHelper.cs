@@ -79,6 +79,7 @@ namespace _WildCity.Enemies
 
 						if (_placeWalkable)
 						{
+							_collisionObject.RemoveMapElement(_lastPosition);
 							_collisionObject.PlaceMapElement(pos, new MapElementWalkable());
 						}
 						break;

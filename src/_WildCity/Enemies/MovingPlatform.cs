@@ -200,6 +200,8 @@ namespace _WildCity.Enemies {
 			// and no bob is played.
 			yield return new WaitForFixedUpdate();
 			if (_lastPlayerOnMe != _playerOnMe) {
+				if (_sequence != null)
+					_sequence.Kill();
 				_sequence = DOTween.Sequence();
 				if (_playerOnMe) {
 					// Short delay on landing before the jump graphic dips 0.15 down with an

@@ -121,10 +121,14 @@ namespace _WildCity.Enemies.Spawn
         {
             _active = false;
 
-            // Unsubscribes only while the helper still exists.
+            // Unsubscribes only while the helper and the map still exist.
             if (SingletonAutoInstance<UnityUpdateHelper>.Instance != null)
             {
                 SingletonAutoInstance<UnityUpdateHelper>.Instance.OnUpdate -= Update;
+            }
+            if (Singleton<Map.MapManager>.Instance != null)
+            {
+                Singleton<Map.MapManager>.Instance.Destroyed -= InstanceOnDestroyed;
             }
         }
 

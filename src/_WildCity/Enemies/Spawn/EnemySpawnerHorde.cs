@@ -78,7 +78,7 @@ namespace _WildCity.Enemies.Spawn
                         {
                             if (z == 0)
                             {
-                                z++;
+                                continue;
                             }
                         }
                     }
