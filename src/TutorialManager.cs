@@ -839,9 +839,17 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 		if (b != null)
 		{
 			UnityAction action = () => { HandButtonOnClick(finishedAction, b, null); };
-			// Dictionary.Add throws if this button already has an active hand callback, so the
-			// same button cannot be pointed at twice before it is clicked.
-			_activeShowHandButtonCallbacks.Add(b, action);
+			// A second hand on the same button before it is clicked joins the stored callback, so
+			// one click finishes both and removes the one listener.
+			if (!_activeShowHandButtonCallbacks.ContainsKey(b))
+			{
+				_activeShowHandButtonCallbacks.Add(b, action);
+			}
+			else
+			{
+				b.onClick.RemoveListener(_activeShowHandButtonCallbacks[b]);
+				action = _activeShowHandButtonCallbacks[b] = _activeShowHandButtonCallbacks[b] + action;
+			}
 			b.onClick.AddListener(action);
 		}
 		var t = button as Toggle;
@@ -856,11 +864,15 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 				}
 				HandButtonOnClick(finishedAction, null, t);
 			};
-			// Unlike buttons, a second hand on the same toggle keeps the first stored callback,
-			// though both listeners are added.
+			// As for buttons, a second hand on the same toggle joins the stored callback.
 			if (!_activeShowHandToggleCallbacks.ContainsKey(t))
 			{
 				_activeShowHandToggleCallbacks.Add(t, action);
+			}
+			else
+			{
+				t.onValueChanged.RemoveListener(_activeShowHandToggleCallbacks[t]);
+				action = _activeShowHandToggleCallbacks[t] = _activeShowHandToggleCallbacks[t] + action;
 			}
 			t.onValueChanged.AddListener(action);
 		}
@@ -931,7 +943,7 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 			_handBottom.gameObject.SetActive(false);
 			_handBottom.SetParent(null);
 		}
-		if (b != null)
+		if (b != null && _activeShowHandButtonCallbacks.ContainsKey(b))
 		{
 			b.onClick.RemoveListener(_activeShowHandButtonCallbacks[b]);
 			_activeShowHandButtonCallbacks.Remove(b);
@@ -1034,9 +1046,9 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 
 	void DoAnimalsUpgradeTutorial()
 	{
-		// Once per menu session: CheckTutorialProgress re-enters itself and BoxOpened asks again,
-		// and a second hand on the same button would throw.
-		if (_animalUpgradeStartedInternal)
+		// One upgrade tutorial per menu session: CheckTutorialProgress re-enters itself and
+		// BoxOpened asks again, and two hand chains would overlap on the same toggle.
+		if (_animalUpgradeStartedInternal || _powerupUpgradeStartedInternal)
 		{
 			return;
 		}
@@ -1079,9 +1091,8 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 	[Inspect]
 	void DoPowerupUpgradeTutorial()
 	{
-		// Once per menu session: CheckTutorialProgress re-enters itself and BoxOpened asks again,
-		// and a second hand on the same button would throw.
-		if (_powerupUpgradeStartedInternal)
+		// One upgrade tutorial per menu session, as in DoAnimalsUpgradeTutorial.
+		if (_powerupUpgradeStartedInternal || _animalUpgradeStartedInternal)
 		{
 			return;
 		}

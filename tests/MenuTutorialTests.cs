@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using CloudOnce;
 using SIS;
 using UnityEngine;
@@ -127,6 +128,52 @@ namespace Tests
             Type("wait 1");
             Assert.Empty(Runtime.Exceptions.OfType<ArgumentException>());
             Assert.Equal("LevelUp", HandOn());
+        }
+
+        [Fact]
+        public void OneUpgradeTutorialRunsAtATime_TheAnimalOneFirst()
+        {
+            CloudVariables.LevelReached = 9;
+            Restart();
+            PlayerInventory.AddAnimal(AnimalType.Tiger, 10, true);
+            PlayerInventory.AddPowerup(PowerupType.Dash, 10);
+            DBManager.SetFunds("coins", 5000);
+            CloudVariables.TutorialsDone = string.Empty;
+            Restart();
+            Type("click CollectionTab");
+            Type("wait 1");
+            Assert.Equal("Tiger", HandOn());
+            Type("click Tiger");
+            Type("wait 1");
+            Type("click LevelUp");
+            Type("wait 1");
+            Assert.Equal("Run", HandOn());
+            Assert.Null(HandOn("HandBottom"));
+        }
+
+        [Fact]
+        public void TwoHandsOnOneToggleOrButtonFinishOnceEach_OnItsFirstClick()
+        {
+            Restart();
+            var showHand = typeof(TutorialManager).GetMethod("ShowHand", BindingFlags.NonPublic | BindingFlags.Instance);
+            int toggled = 0, clicked = 0;
+            Action<string, Action> twice = (path, finished) =>
+            {
+                var selectable = GameObject.Find(path).GetComponent<Selectable>();
+                showHand.Invoke(TutorialManager.Instance, new object[] { selectable, finished, true, false });
+                showHand.Invoke(TutorialManager.Instance, new object[] { selectable, finished, true, false });
+                Type("wait 0.2");
+            };
+            twice("Canvas/TabButtons/CollectionTab", () => toggled++);
+            Type("click CollectionTab");
+            Type("click PlayTab");
+            Type("click CollectionTab");
+            Assert.Equal(2, toggled);
+
+            twice("Canvas/Top/FreeLives", () => clicked++);
+            Type("click FreeLives");
+            Type("click FreeLives");
+            Assert.Equal(2, clicked);
         }
     }
 }
