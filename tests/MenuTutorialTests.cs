@@ -175,5 +175,25 @@ namespace Tests
             Type("click FreeLives");
             Assert.Equal(2, clicked);
         }
+
+        [Fact]
+        public void AFrozenPopupUnfreezesOnClose_UnderAPlainOneToo_AndAFrozenOneItOpensStaysFrozen()
+        {
+            Restart();
+            var popups = PopupManager.Instance;
+            popups.DoPopupWindow("a", null, null, true);
+            popups.DoPopupWindow("b");
+            Type("wait 0.5");
+            Type("click OkButton");
+            Assert.Equal(1f, Time.timeScale);
+
+            popups.DoPopupWindow("c", null, () => popups.DoPopupWindow("d", null, null, true), true);
+            Type("wait 0.5");
+            Type("click OkButton");
+            Assert.Equal(0f, Time.timeScale);
+            Type("wait 0.5");
+            Type("click OkButton");
+            Assert.Equal(1f, Time.timeScale);
+        }
     }
 }

@@ -21,6 +21,11 @@ namespace _WildCity.UI
 		private Action _onFinished;
 
 		/// <summary>
+		/// Set while a shown popup keeps time frozen; Close sets timeScale back to 1.
+		/// </summary>
+		private bool _freezingTime;
+
+		/// <summary>
 		/// Kept in unscaled time so the tap guard still works while timeScale is 0.
 		/// </summary>
 		private float _lastOpendTime;
@@ -58,16 +63,12 @@ namespace _WildCity.UI
 		{
 			_onFinished = onFinished;
 
-			// Time stays frozen until Close runs the callback chain. The chain sets timeScale back
-			// to 1 after the caller's own onFinished.
+			// Time stays frozen until Close, also when another popup takes this one's place. Close
+			// sets timeScale back to 1 before the caller's onFinished, which may freeze it again.
 			if (freezeTime)
 			{
 				Time.timeScale = 0;
-				
-				_onFinished += () =>
-					{
-						Time.timeScale = 1;
-					};
+				_freezingTime = true;
 			}	
 			
 			_popupWindowObject.SetActive(true);
@@ -144,6 +145,11 @@ namespace _WildCity.UI
 		public void Close()
 		{
 			_popupWindowObject.SetActive(false);
+			if (_freezingTime)
+			{
+				_freezingTime = false;
+				Time.timeScale = 1;
+			}
 			if (_onFinished != null)
 			{
 				_onFinished();
