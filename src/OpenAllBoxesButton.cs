@@ -54,7 +54,7 @@ public class OpenAllBoxesButton : Singleton<OpenAllBoxesButton>
             _buttonParent.SetActive(false);
             // Before its tutorial step is done, the button first appears once three or more boxes
             // hold something. That marks the step done, so later checks use the rule above.
-            if(RewardBoxesInventory.Instance.RewardBoxes.Count(b => !b.IsEmptyBox) >= 3)
+            if(RewardBoxesInventory.Instance.RewardBoxes.Count(b => b != null && !b.IsEmptyBox) >= 3)
             {
                 Singleton<TutorialManager>.Instance.SetDone(TutorialManager.TutorialType.OpenAllButton);
                 _buttonParent.SetActive(true);
@@ -83,7 +83,7 @@ public class OpenAllBoxesButton : Singleton<OpenAllBoxesButton>
         for (int i = 0; i < RewardBoxesInventory.Instance.RewardBoxes.Count; i++)
         {
             var box = RewardBoxesInventory.Instance.RewardBoxes[i];
-            if(!box.IsEmptyBox)
+            if(box != null && !box.IsEmptyBox)
                 box.IsUnlocked = true;
         }
         RewardBoxesInventory.Instance.Save();
