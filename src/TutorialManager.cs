@@ -99,7 +99,7 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 	[Group("Powerup Tutorial")]
 	[Inspect("IsMenu", Condition = false)]
 	[SerializeField]
-	DaldeMex _powerupButton;
+	Button _powerupButton;
 
 	[Group("Powerup Tutorial")]
 	[Inspect("IsMenu", Condition = false)]

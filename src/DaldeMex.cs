@@ -1,8 +1,0 @@
-using UnityEngine;
-
-/// <summary>
-/// Type of TutorialManager's serialized in-game powerup button field; nothing reads it.
-/// </summary>
-public class DaldeMex : MonoBehaviour
-{
-}
