@@ -172,13 +172,13 @@ public class AnimalInfoPopup : Singleton<AnimalInfoPopup>
         _powerupsAmount.text = powerupAmount.ToString();
         
         // Ten levels fill the bar, so level 4 gives 0.4.
-        float barAmount = animalInfo.Level / 10f;
+        float barAmount = animalInfo.Level / (float) PlayerInventory.AnimalsMaxLevel;
         _levelBarFiller.fillAmount = barAmount;
         _levelBarFillerHighlight.fillAmount = barAmount;
 
         _levelUpInfoText.text =
             LanguageManager.Instance.GetTextValue("Menu.Label.AnimalUpgradeInfo");
-        if (animalInfo.Level < 10)
+        if (animalInfo.Level < PlayerInventory.AnimalsMaxLevel)
         {
             _levelUpButton.gameObject.SetActive(true);
             _upgradeBar.gameObject.SetActive(true);
