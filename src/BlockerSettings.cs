@@ -28,8 +28,7 @@ public class BlockerSettings : ScriptableSingleton<BlockerSettings>
 
         public BlockerPrefab GetRandom(SpawnPool _pool)
         {
-            var block = _pool.Spawn(_prefabs.GetRandom()).GetComponent<BlockerPrefab>();
-            return block;
+            return _pool.Spawn(_prefabs.GetRandom()).GetComponent<BlockerPrefab>();
         }
     }
 
