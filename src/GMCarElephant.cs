@@ -38,8 +38,7 @@ public class GMCarElephant : _WildCity.Procedual.Sections.Gameplay.GameplayModul
 
         for (int i = 0; i < modules.Count; i++)
         {
-            IGameplayModule cm = modules[i];
-            crosswalk = cm as _WildCity.Procedual.Sections.Gameplay.GMCarsHorizontal;
+            crosswalk = modules[i] as _WildCity.Procedual.Sections.Gameplay.GMCarsHorizontal;
 
             if (crosswalk != null)
             {
