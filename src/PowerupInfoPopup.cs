@@ -105,14 +105,14 @@ public class PowerupInfoPopup : Singleton<PowerupInfoPopup>
 		_description.text = LanguageManager.Instance.GetTextValue("Description.Powerups." + powerup + ".Xtend");
 		
 		// Five levels fill the bar, so level 2 gives 0.4.
-		float barAmount = powerupInfo.Level / 5f;
+		float barAmount = powerupInfo.Level / (float) PlayerInventory.PowerupsMaxLevel;
 		_levelBarFiller.fillAmount = barAmount;
 		_levelBarFillerHighlight.fillAmount = barAmount;
 
 		_levelUpInfoText.text =
 			LanguageManager.Instance.GetTextValue("Info.Powerups." + powerup + ".upgrade");
 		
-		if (powerupInfo.Level < 5)
+		if (powerupInfo.Level < PlayerInventory.PowerupsMaxLevel)
 		{
 			_levelUpButton.gameObject.SetActive(true);
 			_upgradeBar.gameObject.SetActive(true);
