@@ -961,7 +961,7 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 
 	void SpawnTutorialPrefab(GameObject spawnPrefab, Func<bool> doneFunction, Action finishedAction = null)
 	{
-		var spawned = Instantiate(spawnPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		var spawned = Instantiate(spawnPrefab, Vector3.zero, Quaternion.identity);
 		// The prefab is destroyed once doneFunction returns true, polled by DelayUntil; the finish
 		// action runs after destruction.
 		this.DelayUntil(doneFunction, () =>
