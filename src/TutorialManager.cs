@@ -1263,8 +1263,7 @@ public class TutorialManager : MiveRix.Singleton<TutorialManager>
 			Debug.LogError("Missing Powerup Tutorial Section setting for powerup " + _powerupTutorialActive.Value);
 			return null;
 		}
-		var prefab = _powerupSectionMapping[_powerupTutorialActive.Value];
-		return prefab;
+		return _powerupSectionMapping[_powerupTutorialActive.Value];
 	}
 
 	bool NeedsPowerupTutorial(out PowerupType powerupType)
