@@ -33,21 +33,21 @@ public static class PlayerInventory
 
         // MaxAnimalCards[i] is the sum of cards still needed from step i up to max level. For
         // example, required {2, 4, 10} gives {16, 14, 10}.
-        int allPowerups = LevelUpCardsRequiredAnimals.Sum();
+        int cardsToMax = LevelUpCardsRequiredAnimals.Sum();
         MaxAnimalCards = new int[LevelUpCardsRequiredAnimals.Length];
         for(int i = 0; i < LevelUpCardsRequiredAnimals.Length; i++ )
         {
-            MaxAnimalCards[i] = allPowerups;
-            allPowerups -= LevelUpCardsRequiredAnimals[i];
+            MaxAnimalCards[i] = cardsToMax;
+            cardsToMax -= LevelUpCardsRequiredAnimals[i];
             
         }
 
-        allPowerups = LevelUpCardsRequiredPowerups.Sum();
+        cardsToMax = LevelUpCardsRequiredPowerups.Sum();
         MaxPowerupCards = new int[LevelUpCardsRequiredPowerups.Length];
         for (int i = 0; i < LevelUpCardsRequiredPowerups.Length; i++)
         {
-            MaxPowerupCards[i] = allPowerups;
-            allPowerups -= LevelUpCardsRequiredPowerups[i];
+            MaxPowerupCards[i] = cardsToMax;
+            cardsToMax -= LevelUpCardsRequiredPowerups[i];
 
         }
 
