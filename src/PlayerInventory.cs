@@ -739,7 +739,7 @@ public static class PlayerInventory
 
     public static DateTime? GetAnimalsCooldownFirstFinished()
     {
-        DateTime maxDate = DateTime.MaxValue;
+        DateTime firstFinished = DateTime.MaxValue;
 
         foreach (KeyValuePair<AnimalType, AnimalLevelInfo> keyValuePair in _items.Animals)
         {
@@ -751,12 +751,12 @@ public static class PlayerInventory
             if (keyValuePair.Value.StaminaCooldownFinishTime <= DateTime.Now)
                 return null;
 
-            if (keyValuePair.Value.StaminaCooldownFinishTime < maxDate)
-                maxDate = keyValuePair.Value.StaminaCooldownFinishTime;
+            if (keyValuePair.Value.StaminaCooldownFinishTime < firstFinished)
+                firstFinished = keyValuePair.Value.StaminaCooldownFinishTime;
         }
 
         // With no unlocked animals this returns DateTime.MaxValue, not null.
-        return maxDate;
+        return firstFinished;
 
     }
 
