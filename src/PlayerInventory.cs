@@ -33,21 +33,21 @@ public static class PlayerInventory
 
         // MaxAnimalCards[i] is the sum of cards still needed from step i up to max level. For
         // example, required {2, 4, 10} gives {16, 14, 10}.
-        int allPowerups = LevelUpCardsRequiredAnimals.Sum();
+        int cardsToMax = LevelUpCardsRequiredAnimals.Sum();
         MaxAnimalCards = new int[LevelUpCardsRequiredAnimals.Length];
         for(int i = 0; i < LevelUpCardsRequiredAnimals.Length; i++ )
         {
-            MaxAnimalCards[i] = allPowerups;
-            allPowerups -= LevelUpCardsRequiredAnimals[i];
+            MaxAnimalCards[i] = cardsToMax;
+            cardsToMax -= LevelUpCardsRequiredAnimals[i];
             
         }
 
-        allPowerups = LevelUpCardsRequiredPowerups.Sum();
+        cardsToMax = LevelUpCardsRequiredPowerups.Sum();
         MaxPowerupCards = new int[LevelUpCardsRequiredPowerups.Length];
         for (int i = 0; i < LevelUpCardsRequiredPowerups.Length; i++)
         {
-            MaxPowerupCards[i] = allPowerups;
-            allPowerups -= LevelUpCardsRequiredPowerups[i];
+            MaxPowerupCards[i] = cardsToMax;
+            cardsToMax -= LevelUpCardsRequiredPowerups[i];
 
         }
 
@@ -739,7 +739,7 @@ public static class PlayerInventory
 
     public static DateTime? GetAnimalsCooldownFirstFinished()
     {
-        DateTime maxDate = DateTime.MaxValue;
+        DateTime firstFinished = DateTime.MaxValue;
 
         foreach (KeyValuePair<AnimalType, AnimalLevelInfo> keyValuePair in _items.Animals)
         {
@@ -751,12 +751,12 @@ public static class PlayerInventory
             if (keyValuePair.Value.StaminaCooldownFinishTime <= DateTime.Now)
                 return null;
 
-            if (keyValuePair.Value.StaminaCooldownFinishTime < maxDate)
-                maxDate = keyValuePair.Value.StaminaCooldownFinishTime;
+            if (keyValuePair.Value.StaminaCooldownFinishTime < firstFinished)
+                firstFinished = keyValuePair.Value.StaminaCooldownFinishTime;
         }
 
         // With no unlocked animals this returns DateTime.MaxValue, not null.
-        return maxDate;
+        return firstFinished;
 
     }
 
