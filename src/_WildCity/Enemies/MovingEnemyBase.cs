@@ -200,8 +200,7 @@ namespace _WildCity.Enemies
 			var dirX = Mathf.Sin(deg2Rad * (_tempDirection ?? Direction));
 			var dirZ = Mathf.Cos(deg2Rad * (_tempDirection ?? Direction));
 			bool mX = Mathf.Abs(dirX) > Mathf.Abs(dirZ);
-			float dir = mX ? transform.position.x : transform.position.z;
-			return dir;
+			return mX ? transform.position.x : transform.position.z;
 		}
 
 		/// <summary>
@@ -283,8 +282,7 @@ namespace _WildCity.Enemies
 			base.SetDestroyed();
 			for(int i = 0; i < _collisionPlaceHelpers.Count; i++)
 			{
-				var collisionPlaceHelper = _collisionPlaceHelpers[i];
-				collisionPlaceHelper.OnDisable();
+				_collisionPlaceHelpers[i].OnDisable();
 			}
 			if (isActiveAndEnabled)
 			{
