@@ -140,7 +140,7 @@ namespace _WildCity.Enemies.Spawn
             if (_spawnTimeRemaining <= 0)
             {
                 float timeTilNextSpawn;
-                MovingEnemyBase spawnedEnemy = CheckSpawn(out timeTilNextSpawn);
+                CheckSpawn(out timeTilNextSpawn);
                 _spawnTimeRemaining = timeTilNextSpawn;
             }
         }
