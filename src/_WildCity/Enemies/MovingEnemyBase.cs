@@ -249,8 +249,8 @@ namespace _WildCity.Enemies
 
 				// For width 3 the offset is 2 - 3 = -1, so the x positions are -1, 0 and 1,
 				// centred on the enemy.
-				float halfWidthAndLength = (_collisionWidth + 1)/2f;
-				float xOffset = halfWidthAndLength - _collisionWidth;
+				float halfWidth = (_collisionWidth + 1)/2f;
+				float xOffset = halfWidth - _collisionWidth;
 				float halfLength = (_collisionLength + 1)/2f;
 				float zOffset = halfLength - _collisionLength;
 
