@@ -200,8 +200,7 @@ namespace _WildCity.Enemies
 			var dirX = Mathf.Sin(deg2Rad * (_tempDirection ?? Direction));
 			var dirZ = Mathf.Cos(deg2Rad * (_tempDirection ?? Direction));
 			bool mX = Mathf.Abs(dirX) > Mathf.Abs(dirZ);
-			float dir = mX ? transform.position.x : transform.position.z;
-			return dir;
+			return mX ? transform.position.x : transform.position.z;
 		}
 
 		/// <summary>
@@ -250,8 +249,8 @@ namespace _WildCity.Enemies
 
 				// For width 3 the offset is 2 - 3 = -1, so the x positions are -1, 0 and 1,
 				// centred on the enemy.
-				float halfWidthAndLength = (_collisionWidth + 1)/2f;
-				float xOffset = halfWidthAndLength - _collisionWidth;
+				float halfWidth = (_collisionWidth + 1)/2f;
+				float xOffset = halfWidth - _collisionWidth;
 				float halfLength = (_collisionLength + 1)/2f;
 				float zOffset = halfLength - _collisionLength;
 
@@ -283,8 +282,7 @@ namespace _WildCity.Enemies
 			base.SetDestroyed();
 			for(int i = 0; i < _collisionPlaceHelpers.Count; i++)
 			{
-				var collisionPlaceHelper = _collisionPlaceHelpers[i];
-				collisionPlaceHelper.OnDisable();
+				_collisionPlaceHelpers[i].OnDisable();
 			}
 			if (isActiveAndEnabled)
 			{
