@@ -120,30 +120,30 @@ namespace _WildCity.Procedual.Sections.Gameplay
 
             public StreetLayout(List<Point> allTiles, int streetWidth, int MinDistanceToLastCurve, int distanceToLastCurve)
             {
-                int byteCount = 0;
+                int tileInRow = 0;
 
                 AllTiles = allTiles;
                 _streetWidth = streetWidth;
 
                 for (int i = 0; i < allTiles.Count; i++)
                 {
-                    byteCount++;
+                    tileInRow++;
                     Point p = allTiles[i];
 
                     // Border tiles are kept only when the row is past MinDistanceToLastCurve from
                     // the last curve.
-                    if (byteCount == 1 && distanceToLastCurve + p.Y > MinDistanceToLastCurve)
+                    if (tileInRow == 1 && distanceToLastCurve + p.Y > MinDistanceToLastCurve)
                     {
                         LeftBorderTiles.Add(p);
                     }
-                    if (byteCount == streetWidth)
+                    if (tileInRow == streetWidth)
                     {
                         if (distanceToLastCurve + p.Y > MinDistanceToLastCurve)
                         {
                             RightBorderTiles.Add(p);
                         }
                         // Resets the counter so the next tile starts a new row.
-                        byteCount = 0;
+                        tileInRow = 0;
                     }
                 }
             }
