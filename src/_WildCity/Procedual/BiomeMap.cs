@@ -54,8 +54,7 @@ namespace _WildCity.Procedual
             int distance = int.MaxValue;
             for (int i = 1; i < _biomes.Length; i++)
             {
-                var castDistance = Mathf.Abs(_biomes[i].StartPosition - logicalPosition);
-                distance = Mathf.Min(distance, castDistance);
+                distance = Mathf.Min(distance, Mathf.Abs(_biomes[i].StartPosition - logicalPosition));
             }
 
             return distance;
