@@ -71,9 +71,7 @@ namespace _WildCity.Procedual.Sections.Gameplay
 
             allPossiblePoints = _streetLayout.AllTiles;
 
-            var list = _streetLayout.AllTiles;
-            List<Point> result = list.GetRandomAmount(amount);
-            return result;
+            return _streetLayout.AllTiles.GetRandomAmount(amount);
         }
     }
 }
