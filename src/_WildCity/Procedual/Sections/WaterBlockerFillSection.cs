@@ -72,10 +72,9 @@ namespace _WildCity.Procedual.Sections
                 out List<Point> allPossiblePoints
                 ) 
             {
-                var possiblePoints= sectionPlacement.GetFreePlayerPath();
                 // Clears the player's free path from the street layout before candidate tiles are
                 // collected.
-                _streetLayout.ClearFreePath(possiblePoints);
+                _streetLayout.ClearFreePath(sectionPlacement.GetFreePlayerPath());
                 allPossiblePoints = new List<Point>();
                 for (int i = 0; i < _streetLayout.AllTiles.Count; i++)
                 {
