@@ -55,8 +55,7 @@ namespace _WildCity.Procedual
                 map.AddSection(Object.Instantiate(powerupTutorialSection));
                 // An empty blocker fill always follows the tutorial section, before any generated
                 // content.
-                var blockerFillSection = Object.Instantiate(SectionAtlas.GetCodeSectionByType<BlockerFillSection>())
-                    as BlockerFillSection;
+                var blockerFillSection = Object.Instantiate(SectionAtlas.GetCodeSectionByType<BlockerFillSection>());
                 blockerFillSection.SetEmpty();
                 map.AddSection(blockerFillSection);
             }
@@ -226,7 +225,7 @@ namespace _WildCity.Procedual
             }
 
             var originalFillSection = SectionAtlas.GetCodeSectionByType<BlockerFillSection>();
-            var fillSection = Object.Instantiate(originalFillSection) as BlockerFillSection;
+            var fillSection = Object.Instantiate(originalFillSection);
             fillSection.OriginalSectionAsset = originalFillSection;
             // A custom street width of zero or less means the current continuous street width is
             // used.
