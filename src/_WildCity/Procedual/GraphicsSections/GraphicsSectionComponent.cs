@@ -226,7 +226,7 @@ namespace _WildCity.Procedual.GraphicsSections
             }
             else
             {
-                // This scale is replaced at line 407, so the inner-curve value has no effect.
+                // This scale is replaced below, so the inner-curve value has no effect.
                 if (isCurve && sectionType == GraphicSectionType.Inner)
                 {
                     scale = new Vector3(length, 1, width);
