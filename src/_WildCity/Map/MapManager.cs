@@ -56,8 +56,7 @@ namespace _WildCity.Map
         /// </summary>
         private IEnumerator Start()
         {
-            int levelNumber = Parameters.LevelNumber;
-            DifficultyManager.SetLevel(levelNumber);
+            DifficultyManager.SetLevel(Parameters.LevelNumber);
             LevelLength = DifficultyManager.LevelLength;
             SectionMap = new SectionMap();
             GameplayLayout = new GameplayLayout();
