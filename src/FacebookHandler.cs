@@ -668,7 +668,7 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 		while (iScoreBatch < ScoreBatchCount) {
 			var DBGet = DB.CreateBatchGet<ScoreEntry>();
 			for (int iFriend = 0; iFriend < BatchSize; iFriend++) {
-				int iFriendINdex = (iScoreBatch * 50) + iFriend;
+				int iFriendINdex = (iScoreBatch * BatchSize) + iFriend;
 				if (iFriendINdex < NewFriendList.Count) {
 					Friend TheFriend = NewFriendList[iFriendINdex];
 					if (TheFriend.FriendType == Friend.Type.FACEBOOK_FRIEND) {
