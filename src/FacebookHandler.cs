@@ -475,19 +475,19 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 	}
 
 	private ILeaderboard GetGlobalLeaderboardTier1() {
-		return GetSegmentGlobalLeaderboard((int) (CloudOnce.CloudVariables.Highscore + 500), 5);
+		return GetSegmentGlobalLeaderboard(CloudOnce.CloudVariables.Highscore + 500, 5);
 	}
 	
 	private ILeaderboard GetGlobalLeaderboardTier2() {
-		return GetSegmentGlobalLeaderboard((int) (CloudOnce.CloudVariables.Highscore + 1000), 5);
+		return GetSegmentGlobalLeaderboard(CloudOnce.CloudVariables.Highscore + 1000, 5);
 	}
 	
 	private ILeaderboard GetGlobalLeaderboardTier3() {
-		return GetSegmentGlobalLeaderboard((int) (CloudOnce.CloudVariables.Highscore + 2500), 5);
+		return GetSegmentGlobalLeaderboard(CloudOnce.CloudVariables.Highscore + 2500, 5);
 	}
 	
 	private ILeaderboard GetGlobalLeaderboardTier4() {
-		return GetSegmentGlobalLeaderboard((int) (CloudOnce.CloudVariables.Highscore + 10000), 5);
+		return GetSegmentGlobalLeaderboard(CloudOnce.CloudVariables.Highscore + 10000, 5);
 	}
 
 	private ILeaderboard GetSegmentGlobalLeaderboard(int minScore, int entryCount) {
@@ -772,7 +772,7 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 
 	void UpdateFBScoreDatabase() {
 		if (FB.IsLoggedIn && _myFbId != null) {
-			int currentHighscore = (int)CloudOnce.CloudVariables.Highscore;
+			int currentHighscore = CloudOnce.CloudVariables.Highscore;
 			if (_lastSubmittedFBHighscore != currentHighscore) {
 				DynamoDBContext DB = GetDatabaseContext ();
 				DB.SaveAsync<ScoreEntry>(new ScoreEntry(_myFbId, currentHighscore), result => {
