@@ -255,8 +255,8 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
     private void SetInviteButtonsVisible(bool visible) {
         for (int i = 0; i < _facebookInviteButtons.Length; i++)
         {
-            GameObject facebookLoginButton = _facebookInviteButtons[i];
-            facebookLoginButton.SetActive(visible);
+            GameObject facebookInviteButton = _facebookInviteButtons[i];
+            facebookInviteButton.SetActive(visible);
         }
     }
 
