@@ -255,8 +255,8 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
     private void SetInviteButtonsVisible(bool visible) {
         for (int i = 0; i < _facebookInviteButtons.Length; i++)
         {
-            GameObject facebookLoginButton = _facebookInviteButtons[i];
-            facebookLoginButton.SetActive(visible);
+            GameObject facebookInviteButton = _facebookInviteButtons[i];
+            facebookInviteButton.SetActive(visible);
         }
     }
 
@@ -475,19 +475,19 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 	}
 
 	private ILeaderboard GetGlobalLeaderboardTier1() {
-		return GetSegmentGlobalLeaderboard((int) (CloudOnce.CloudVariables.Highscore + 500), 5);
+		return GetSegmentGlobalLeaderboard(CloudOnce.CloudVariables.Highscore + 500, 5);
 	}
 	
 	private ILeaderboard GetGlobalLeaderboardTier2() {
-		return GetSegmentGlobalLeaderboard((int) (CloudOnce.CloudVariables.Highscore + 1000), 5);
+		return GetSegmentGlobalLeaderboard(CloudOnce.CloudVariables.Highscore + 1000, 5);
 	}
 	
 	private ILeaderboard GetGlobalLeaderboardTier3() {
-		return GetSegmentGlobalLeaderboard((int) (CloudOnce.CloudVariables.Highscore + 2500), 5);
+		return GetSegmentGlobalLeaderboard(CloudOnce.CloudVariables.Highscore + 2500, 5);
 	}
 	
 	private ILeaderboard GetGlobalLeaderboardTier4() {
-		return GetSegmentGlobalLeaderboard((int) (CloudOnce.CloudVariables.Highscore + 10000), 5);
+		return GetSegmentGlobalLeaderboard(CloudOnce.CloudVariables.Highscore + 10000, 5);
 	}
 
 	private ILeaderboard GetSegmentGlobalLeaderboard(int minScore, int entryCount) {
@@ -668,7 +668,7 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 		while (iScoreBatch < ScoreBatchCount) {
 			var DBGet = DB.CreateBatchGet<ScoreEntry>();
 			for (int iFriend = 0; iFriend < BatchSize; iFriend++) {
-				int iFriendINdex = (iScoreBatch * 50) + iFriend;
+				int iFriendINdex = (iScoreBatch * BatchSize) + iFriend;
 				if (iFriendINdex < NewFriendList.Count) {
 					Friend TheFriend = NewFriendList[iFriendINdex];
 					if (TheFriend.FriendType == Friend.Type.FACEBOOK_FRIEND) {
@@ -772,7 +772,7 @@ public class FacebookHandler : MiveRix.Singleton<FacebookHandler> {
 
 	void UpdateFBScoreDatabase() {
 		if (FB.IsLoggedIn && _myFbId != null) {
-			int currentHighscore = (int)CloudOnce.CloudVariables.Highscore;
+			int currentHighscore = CloudOnce.CloudVariables.Highscore;
 			if (_lastSubmittedFBHighscore != currentHighscore) {
 				DynamoDBContext DB = GetDatabaseContext ();
 				DB.SaveAsync<ScoreEntry>(new ScoreEntry(_myFbId, currentHighscore), result => {
