@@ -17,7 +17,7 @@ namespace UnityEngine
         public Texture2D() { }
         public Texture2D(int w, int h) { width = w; height = h; m_Pixels = new Color[w * h]; }
         public Texture2D(int w, int h, TextureFormat f, bool mip) : this(w, h) { }
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); return t; } }
+        public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
         public void SetPixel(int x, int y, Color c) { m_Pixels[y * width + x] = c; }
         public Color GetPixel(int x, int y) { return m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
         public void SetPixels(Color[] c) { m_Pixels = (Color[])c.Clone(); }

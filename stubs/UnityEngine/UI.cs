@@ -193,8 +193,7 @@ namespace UnityEngine.EventSystems
         internal static bool SendClick(GameObject target, BaseInputModule module)
         {
             if (target == null) return false;
-            var es = EventSystem.current;
-            var d = new PointerEventData(es) { pointerCurrentRaycast = new RaycastResult { gameObject = target }, pointerPressRaycast = new RaycastResult { gameObject = target }, eligibleForClick = true };
+            var d = new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { gameObject = target }, pointerPressRaycast = new RaycastResult { gameObject = target }, eligibleForClick = true };
             var press = ExecuteEvents.ExecuteHierarchy(target, d, ExecuteEvents.pointerDownHandler);
             var click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             d.pointerPress = press ?? click;
