@@ -410,13 +410,13 @@ namespace UnityEngine
     }
     public sealed class WaitUntil : CustomYieldInstruction
     {
-        readonly Func<bool> m_P; public WaitUntil(Func<bool> p) { m_P = p; }
-        public override bool keepWaiting { get { return !m_P(); } }
+        readonly Func<bool> m_Predicate; public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting { get { return !m_Predicate(); } }
     }
     public sealed class WaitWhile : CustomYieldInstruction
     {
-        readonly Func<bool> m_P; public WaitWhile(Func<bool> p) { m_P = p; }
-        public override bool keepWaiting { get { return m_P(); } }
+        readonly Func<bool> m_Predicate; public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting { get { return m_Predicate(); } }
     }
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
